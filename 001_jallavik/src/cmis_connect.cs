@@ -592,8 +592,8 @@ namespace jallavik
                     p_dest = a_dest.Value;
 
                 System.IO.FileInfo fi = new System.IO.FileInfo(p_src);
-                // FileInfo.Length reads the file from disk, so it throws when src is missing.
-                long tam = fi.Length;
+                // A missing src is reported by UploadDocument as "File not found".
+                long tam = fi.Exists ? fi.Length : 0;
                 Console.WriteLine("-->Uploading {0}/{1} {2} Bytes", ++np, nodes_upload.Count, tam);
                 // Any result other than 1 (only -1 is returned) closes the partial result file.
                 // Finalize then overwrites it with an error document, because outcode is still 0.
@@ -822,9 +822,9 @@ namespace jallavik
 
                 // The file is opened before the existence check. Every return path below closes
                 // the stream itself.
-                System.IO.Stream fileStream = System.IO.File.OpenRead(p_src);
                 try
                 {
+                    System.IO.Stream fileStream = System.IO.File.OpenRead(p_src);
                     ContentStream contentStream = new ContentStream();
                     contentStream.FileName = docname;
                     contentStream.MimeType = GetMimeType(p_src);
