@@ -40,15 +40,15 @@ namespace DotCMIS.Client.Impl
 
     class Repository : IRepository
     {
-        internal readonly string Folder, User;
+        internal readonly string Location, User;
 
         internal Repository(string folder, string user)
         {
-            Folder = folder;
+            Location = folder;
             User = user;
         }
 
-        public string Id => System.IO.Path.GetFileName(Folder);
+        public string Id => System.IO.Path.GetFileName(Location);
         public string Name => Id;
         public string VendorName => "DotCMIS stand-in";
         public string ProductName => "Folder repository";
@@ -77,11 +77,9 @@ namespace DotCMIS.Client.Impl
             return (IFolder)GetObject("/");
         }
 
-        /// <summary>Empty segments are skipped, so "/a/b/" and "//a/b" are "/a/b".</summary>
+        /// <summary>Empty segments are skipped, so "/a/b/" and "//a/b" are "/a/b", and "" is the root.</summary>
         public ICmisObject GetObjectByPath(string path)
         {
-            if (path == null || !path.StartsWith("/"))
-                throw new CmisBaseException("Path must start with '/': " + path);
             return GetObject("/" + string.Join("/", path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)));
         }
 
@@ -97,7 +95,7 @@ namespace DotCMIS.Client.Impl
 
         internal string LocalPath(string id)
         {
-            return System.IO.Path.Combine(Repository.Folder, id.TrimStart('/'));
+            return System.IO.Path.Combine(Repository.Location, id.TrimStart('/'));
         }
 
         public IObjectService GetObjectService()
