@@ -820,8 +820,8 @@ namespace jallavik
                 docproperty["cmis:objectTypeId"] = "cmis:document";
                 
 
-                // The file is opened before the existence check. Every return path below closes
-                // the stream itself.
+                // The file is opened inside the try, so a missing src is reported as "File not
+                // found". Every return path below closes the stream itself.
                 try
                 {
                     System.IO.Stream fileStream = System.IO.File.OpenRead(p_src);
