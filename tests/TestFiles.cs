@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using UglyToad.PdfPig.Writer;
 
+// Under Mono, test classes that first load PdfPig at the same time on two threads fail now and
+// then with "Method has zero rva"; the classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>Temp folders and PDFs that the tests make.</summary>
