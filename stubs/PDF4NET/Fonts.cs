@@ -1,6 +1,7 @@
 // Stand-in for O2S.Components.PDF4NET's fonts (a commercial PDF library that can't be had here):
 // Standard-14 faces, TrueType files and the CJK faces, measured and drawn with PdfPig. The CJK
-// faces all draw with one TrueType font from Debian's fonts-droid-fallback package.
+// faces draw with TrueType fonts from Debian's packages: the Japanese and Chinese faces with IPA
+// Gothic (fonts-ipafont-gothic), the Korean faces with Nanum Gothic (fonts-nanum).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,15 +114,16 @@ namespace O2S.Components.PDF4NET.Graphics.Fonts
         }
     }
 
-    /// <summary>A CJK face, drawn with Droid Sans Fallback (Debian's fonts-droid-fallback).</summary>
+    /// <summary>A CJK face, drawn with IPA Gothic (Japanese, Chinese) or Nanum Gothic (Korean).</summary>
     public class CJKFont : PDFFontBase
     {
-        internal const string FontFile = "/usr/share/fonts/truetype/droid/DroidSansFallbackFull.ttf";
         private readonly TrueTypeFont font;
 
         public CJKFont(CJKFontFace face, double size) : base(size)
         {
-            font = new TrueTypeFont(FontFile, size, true, true);
+            bool korean = face == CJKFontFace.HYGothicMedium || face == CJKFontFace.HYSMyeongJoMedium;
+            font = new TrueTypeFont(korean ? "/usr/share/fonts/truetype/nanum/NanumGothic.ttf"
+                : "/usr/share/fonts/opentype/ipafont-gothic/ipag.ttf", size, true, true);
         }
 
         internal override string Key

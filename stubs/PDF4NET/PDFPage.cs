@@ -102,13 +102,11 @@ namespace O2S.Components.PDF4NET.PDFFile
         public override double Width
         {
             get { return PdfPigBox.Width; }
-            set { }
         }
 
         public override double Height
         {
             get { return PdfPigBox.Height; }
-            set { }
         }
 
         internal override PdfPageBuilder Begin(PdfDocumentBuilder builder)
