@@ -211,12 +211,13 @@ namespace Tests
             Assert.Equal(expected, Module1.ToAlphanumericChar(value));
         }
 
-        // ISO 18004's examples: numeric "01234567" and alphanumeric "AC-42" in version 1, each
-        // ended by the terminator 0000.
+        // ISO 18004's examples: numeric "01234567", alphanumeric "AC-42" and Kanji (Shift JIS
+        // 935F, E4AA) in version 1, each ended by the terminator 0000.
         [Theory]
         [InlineData("0001 0000001000 0000001100 0101011001 1000011 0000", "01234567")]
         [InlineData("0010 000000101 00111001110 11100111001 000010 0000", "AC-42")]
         [InlineData("0100 00000010 01000001 11000011 0000", "A\u00c3")]
+        [InlineData("1000 00000010 0110110011111 1101010101010 0000", "\u70b9\u8317")]
         [InlineData("0001 0000000011 1111101000 0000", null)]
         public void QrDataStream(string bits, string text)
         {
@@ -339,6 +340,106 @@ namespace Tests
             fixed (byte* input = Z("1000")) fixed (byte* o = output)
                 Assert.Equal(6, Module1._st_math_div((sbyte*)input, (sbyte*)o, 7));
             Assert.Equal("142", Str(output));
+        }
+
+        private static byte* NewSession()
+        {
+            int size = tagST_BARCODE_STATE.SessionSize;
+            byte* state = (byte*)Marshal.AllocHGlobal(size);
+            for (int i = 0; i < size; i++)
+                state[i] = 0;
+            return state;
+        }
+
+        // A read already held widens its slot's area and counts again; clearing the results
+        // frees every slot.
+        [Fact]
+        public void ResultSlotsKeepAndClearReads()
+        {
+            byte* state = NewSession();
+            fixed (byte* code = Z("96385074")) fixed (byte* other = Z("TEST93")) fixed (byte* type = Z("EAN-8"))
+            {
+                Assert.Equal(0, Module1._st_add_bar_code(state, (sbyte*)code, (sbyte*)type, 5, 10, 40));
+                Assert.Equal(0, Module1._st_add_bar_code(state, (sbyte*)code, (sbyte*)type, 9, 8, 30));
+                Assert.Equal(1, Module1._st_add_bar_code(state, (sbyte*)other, (sbyte*)type, 7, 1, 2));
+            }
+            byte* slot = state + 9064;
+            Assert.Equal(2, *(int*)(state + 860));
+            Assert.Equal("96385074", new string(*(sbyte**)slot));
+            Assert.Equal(2, *(int*)(slot + 308));
+            BARCODE_RECT* area = (BARCODE_RECT*)(slot + 24);
+            Assert.Equal(new[] { 8, 5, 40, 9 }, new[] { area->left, area->top, area->right, area->bottom });
+            Module1._st_init_results(state);
+            Assert.Equal(0, *(int*)(state + 860));
+            Assert.True(*(void**)slot == null && *(void**)(slot + 8) == null && *(int*)(slot + 308) == 0);
+            Marshal.FreeHGlobal((IntPtr)state);
+        }
+
+        // 1-bit rows of 16 pixels, '#' black (a set bit).
+        private static byte* Bits(params string[] rows)
+        {
+            byte* bits = (byte*)Module1.malloc((uint)(rows.Length * 2));
+            for (int y = 0; y < rows.Length; y++)
+                for (int x = 0; x < 16; x++)
+                    bits[y * 2 + x / 8] = (byte)(rows[y][x] == '#' ? bits[y * 2 + x / 8] | 128 >> x % 8 : bits[y * 2 + x / 8] & ~(128 >> x % 8));
+            return bits;
+        }
+
+        private static string Rows(byte* bits, int height) => string.Join("|", Enumerable.Range(0, height).Select(y =>
+            string.Concat(Enumerable.Range(0, 16).Select(x => (bits[y * 2 + x / 8] & 128 >> x % 8) != 0 ? '#' : '.'))));
+
+        // Direction 10 clears pixels unlike both neighbours along the rows; any other direction
+        // does it along the columns (through a quarter turn and back), so a one-pixel line goes.
+        [Theory]
+        [InlineData(10, "................|................|....########....")]
+        [InlineData(1, ".#..............|................|................")]
+        public void NoiseReduction(int direction, string expected)
+        {
+            byte* state = NewSession();
+            byte* bits = Bits(".#..............", "................", "....########....", "................", "................");
+            tagBITMAP bitmap = default;
+            bitmap.bmHeight = 5;
+            bitmap.bmWidthBytes = 2;
+            bitmap.bmBits = bits;
+            Module1._STNoiseReductionA(state, &bitmap, (ushort)direction);
+            Assert.Equal(expected + "|................|................", Rows((byte*)bitmap.bmBits, 5));
+            Module1.free(bits);
+            if (bitmap.bmBits != bits)
+                Module1.free(bitmap.bmBits);
+            Marshal.FreeHGlobal((IntPtr)state);
+        }
+
+        private static ushort[] Runs(ushort* runs, int count)
+        {
+            ushort[] list = new ushort[count];
+            for (int i = 0; i < count; i++)
+                list[i] = runs[i];
+            return list;
+        }
+
+        // Rows are read from the bottom as runs, white first; a row that starts black opens with
+        // an empty white run.
+        [Fact]
+        public void RowRunsAndPixels()
+        {
+            byte* state = NewSession();
+            tagST_BARCODE_STATE* s = (tagST_BARCODE_STATE*)state;
+            s->bits = Bits("##..............", "..###.#.........");
+            s->nPitch = 2;
+            s->height = s->m_iHeight = 2;
+            s->m_iWidth = 16;
+            tagDataMatrixBarcode dm;
+            Module1.InitializeDmBarcode(state, &dm);
+            int count = Module1.ScanRowRuns(state, &dm, 0);
+            Assert.Equal(new ushort[] { 2, 3, 1, 1, 9 }, Runs(dm.dmPtr, count));
+            count = Module1.ScanRowRuns(state, &dm, 1);
+            Assert.Equal(new ushort[] { 0, 2, 14 }, Runs(dm.dmPtr, count));
+            Assert.Equal(3, Module1.MeasureRun(state, null, 2, 1, 1, 0));
+            Assert.Equal(6, Module1.MeasureRun(state, null, 10, 1, 1, 0));
+            Assert.Equal(2, Module1.MeasureRun(state, null, 10, 1, 0, -1));
+            Module1.FreeBarcodeBuffers(&dm);
+            Module1.free(s->bits);
+            Marshal.FreeHGlobal((IntPtr)state);
         }
 
         private sealed class Recorder : IDisposable

@@ -998,15 +998,15 @@ internal partial class Module1
                 *(void**)result = null;
             }
 
-            if (*(void**)(result + 4) != null)
+            if (*(void**)(result + sizeof(void*)) != null)
             {
-                free(*(void**)(result + 4));
-                *(void**)(result + 4) = null;
+                free(*(void**)(result + sizeof(void*)));
+                *(void**)(result + sizeof(void*)) = null;
             }
 
-            if (*(void**)(result + 8) != null)
+            if (*(void**)(result + 2 * sizeof(void*)) != null)
             {
-                barcode_alt_chars* alt = *(barcode_alt_chars**)(result + 8);
+                barcode_alt_chars* alt = *(barcode_alt_chars**)(result + 2 * sizeof(void*));
                 while (alt != null)
                 {
                     barcode_alt_chars* next = *(barcode_alt_chars**)((byte*)alt + 8);
@@ -1014,7 +1014,7 @@ internal partial class Module1
                     alt = next;
                 }
 
-                *(void**)(result + 8) = null;
+                *(void**)(result + 2 * sizeof(void*)) = null;
             }
 
             *(int*)(result + 308) = 0;

@@ -2,14 +2,15 @@
 // them, and sizes where it reaches in by byte offset or copies a fixed number of bytes.
 using System.Runtime.InteropServices;
 
-// The session state. The code reaches most of it by byte offset (result slots from 9064, the
-// DataMatrix list at 3058860, the clock at 3058868 and so on), so those bytes stay a plain block
-// and the named fields follow it; properties sits at offset 0, where CloneBarcodeState looks.
-[StructLayout(LayoutKind.Explicit, Size = StateSize)]
+// The session state. The code reaches most of it by byte offset (an int at 8, the result slots
+// from 860 to 672616, the DataMatrix list at 3058860, the clock at 3058868 and so on), so a
+// session takes SessionSize bytes; this struct names the fields the code names, between 16 and
+// 860, with properties at offset 0, where CloneBarcodeState looks.
+[StructLayout(LayoutKind.Explicit)]
 internal unsafe struct tagST_BARCODE_STATE
 {
-    internal const int NamedFields = 3058900;
-    internal const int StateSize = NamedFields + 1024;
+    internal const int SessionSize = 3058900;
+    private const int NamedFields = 16;
 
     [FieldOffset(0)] internal tagST_PROPERTIES* properties;
     [FieldOffset(NamedFields + 0)] internal rundata* runCache;
