@@ -80,8 +80,8 @@ namespace O2S.Components.PDF4NET.Graphics
         }
 
         /// <summary>
-        /// Draws the image file stretched over the box. JPEG and PNG files go in as they are,
-        /// any other image (a TIFF scan, say) as PNG through System.Drawing.
+        /// Draws the image file stretched over the box. JPEG and 8-bit RGB(A) PNG files go in as
+        /// they are, any other image (a TIFF scan or a 1-bit PNG, say) as PNG through System.Drawing.
         /// </summary>
         public void DrawImage(string path, double x, double y, double width, double height, double angle, PDFKeepAspectRatio keepAspectRatio)
         {
@@ -89,7 +89,9 @@ namespace O2S.Components.PDF4NET.Graphics
                 throw new NotSupportedException("Only unrotated images are drawn.");
             byte[] data = File.ReadAllBytes(path);
             bool jpeg = data.Length > 2 && data[0] == 0xFF && data[1] == 0xD8;
-            bool png = data.Length > 8 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
+            // PdfPig embeds PNGs of 8-bit RGB or RGBA (colour type 2 or 6 in the header) only.
+            bool png = data.Length > 25 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G'
+                && data[24] == 8 && (data[25] == 2 || data[25] == 6);
             if (!jpeg && !png)
             {
                 data = ToPng(path);
