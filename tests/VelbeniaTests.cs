@@ -198,7 +198,8 @@ namespace Tests
         public void ExtractTextWritesHocrWordsWithPixelBoxes()
         {
             string dir = TestFiles.NewFolder();
-            string pdf = TextPdf(dir, "in.pdf", ("Hello R&D", 0), ("x", 0));
+            // "D" is drawn 3 pt after "R&", a run of its own that ends the page and joins the word before it.
+            string pdf = TextPdf(dir, "in.pdf", ("Hello R&) Tj [-150] TJ (D", 0), ("x", 0));
             string prefix = Path.Combine(dir, "out");
             Assert.True(new PDFExtractText().ExtractText(pdf, prefix, Path.Combine(dir, "result.xml"), "1", 144, 144));
 

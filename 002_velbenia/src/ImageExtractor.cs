@@ -340,9 +340,8 @@ class ImageExtractor
                         {
                             wordSubWord.Add(startTextRun.Glyphs[glyphIndex]);
                         }
-                        // Merging stops one run early: the last run is never joined to the one
-                        // before it.
-                        if (textRuns.Count <= i + 2)
+                        // Merging stops at the last run.
+                        if (textRuns.Count <= i + 1)
                         {
                             break;
                         }
