@@ -57,8 +57,8 @@ namespace Tests
             return Int(content.Length).Concat(body).Concat(Int(~crc)).ToArray();
         }
 
-        /// <summary>A PDF of 612 x 792 pt pages, each with one text in Helvetica 20 at (72, 700) turned by its angle (degrees, counter-clockwise).</summary>
-        static string TextPdf(string dir, string name, params (string text, int angle)[] pages)
+        /// <summary>A PDF of 612 x 792 pt pages turned by /Rotate, each with one text in Helvetica 20 at (72, 700) turned by its angle (degrees, counter-clockwise).</summary>
+        static string TextPdf(string dir, string name, int rotate, params (string text, int angle)[] pages)
         {
             List<string> objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null,
                 "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>" };
@@ -68,7 +68,7 @@ namespace Tests
                 int cos = (int)System.Math.Round(System.Math.Cos(angle * System.Math.PI / 180)), sin = (int)System.Math.Round(System.Math.Sin(angle * System.Math.PI / 180));
                 string content = "BT /F1 20 Tf " + cos + " " + sin + " " + -sin + " " + cos + " 72 700 Tm (" + text + ") Tj ET";
                 objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
-                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Contents " + objects.Count + " 0 R /Resources << /Font << /F1 3 0 R >> >> >>");
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Rotate " + rotate + " /Contents " + objects.Count + " 0 R /Resources << /Font << /F1 3 0 R >> >> >>");
                 kids.Add(objects.Count + " 0 R");
             }
             objects[1] = "<< /Type /Pages /Kids [" + string.Join(" ", kids) + "] /Count " + kids.Count + " >>";
@@ -186,8 +186,10 @@ namespace Tests
                 Assert.Equal(new[] { 100.0, 110, 120 }, pdf.GetPages().Select(p => p.Width));
                 Assert.Equal("J", pdf.Information.Title);
                 Assert.True(pdf.TryGetBookmarks(out Bookmarks bookmarks));
-                Assert.Equal(new[] { "First:1", "First:2", "Second:3" },
-                    bookmarks.GetNodes().OfType<DocumentBookmarkNode>().Select(n => n.Title + ":" + n.PageNumber));
+                var nodes = bookmarks.GetNodes().OfType<DocumentBookmarkNode>().ToArray();
+                Assert.Equal(new[] { "First:1", "First:2", "Second:3" }, nodes.Select(n => n.Title + ":" + n.PageNumber));
+                // Each opens at the top of its 200 pt high page.
+                Assert.All(nodes, n => Assert.Equal(200, n.Destination.Coordinates.Top));
             }
             string raw = File.ReadAllText(output);
             Assert.Contains("/UseOutlines", raw);
@@ -199,23 +201,53 @@ namespace Tests
         {
             string dir = TestFiles.NewFolder();
             // "D" is drawn 3 pt after "R&", a run of its own that ends the page and joins the word before it.
-            string pdf = TextPdf(dir, "in.pdf", ("Hello R&) Tj [-150] TJ (D", 0), ("x", 0));
+            string pdf = TextPdf(dir, "in.pdf", 0, ("Hello R&) Tj [-150] TJ (D", 0), ("x", 0));
             string prefix = Path.Combine(dir, "out");
             Assert.True(new PDFExtractText().ExtractText(pdf, prefix, Path.Combine(dir, "result.xml"), "1", 144, 144));
 
-            XmlDocument hocr = new XmlDocument { XmlResolver = null };
-            hocr.Load(prefix + "_00000_00000_00001.html");
-            XmlNamespaceManager ns = new XmlNamespaceManager(hocr.NameTable);
-            ns.AddNamespace("h", "http://www.w3.org/1999/xhtml");
-            XmlNodeList words = hocr.SelectNodes("//h:span[@class='ocrx_word']", ns);
-            Assert.Equal(new[] { "Hello", "R&D" }, words.Cast<XmlNode>().Select(w => w.InnerText));
+            var words = HocrWords(prefix + "_00000_00000_00001.html");
+            Assert.Equal(new[] { "Hello", "R&D" }, words.Select(w => w.text));
             // Helvetica 20 at x 72 pt, baseline 92 pt below the top, at 144 dpi.
-            int[] box = words[0].Attributes["title"].Value.Split(';')[0].Split(' ').Skip(1).Select(int.Parse).ToArray();
+            int[] box = words[0].box;
             Assert.Equal(144, box[0]);
             Assert.InRange(box[1], 184 - 2 * 20, 184 - 2 * 14);
             Assert.InRange(box[2], 144 + 2 * 45, 144 + 2 * 55);
             Assert.InRange(box[3], 184, 184 + 2 * 6);
             Assert.Single(Directory.GetFiles(dir, "*.html"));
+        }
+
+        [Fact]
+        public void ExtractTextKeepsTheWordsOfATurnedPageInsideIt()
+        {
+            string dir = TestFiles.NewFolder();
+            // Text going up on a page turned a quarter clockwise reads across its 792 x 612 pt view.
+            string pdf = TextPdf(dir, "in.pdf", 90, ("Turn me", 90));
+            string prefix = Path.Combine(dir, "out");
+            Assert.True(new PDFExtractText().ExtractText(pdf, prefix, Path.Combine(dir, "result.xml"), "1", 144, 144));
+
+            var words = HocrWords(prefix + "_00000_00000_00001.html");
+            Assert.Equal(new[] { "Turn", "me" }, words.Select(w => w.text));
+            // "Turn" starts 700 pt from the left of the view, its baseline 72 pt below the top, at 144 dpi.
+            Assert.Equal(1400, words[0].box[0]);
+            Assert.InRange(words[0].box[3], 144, 144 + 2 * 6);
+            Assert.All(words, w =>
+            {
+                Assert.InRange(w.box[0], 0, w.box[2]);
+                Assert.InRange(w.box[2], w.box[0], 792 * 2);
+                Assert.InRange(w.box[1], 0, w.box[3]);
+                Assert.InRange(w.box[3], w.box[1], 612 * 2);
+            });
+        }
+
+        /// <summary>The hOCR file's words with their boxes (x0 y0 x1 y1 in pixels).</summary>
+        static (string text, int[] box)[] HocrWords(string file)
+        {
+            XmlDocument hocr = new XmlDocument { XmlResolver = null };
+            hocr.Load(file);
+            XmlNamespaceManager ns = new XmlNamespaceManager(hocr.NameTable);
+            ns.AddNamespace("h", "http://www.w3.org/1999/xhtml");
+            return hocr.SelectNodes("//h:span[@class='ocrx_word']", ns).Cast<XmlNode>().Select(w => (w.InnerText,
+                w.Attributes["title"].Value.Split(';')[0].Split(' ').Skip(1).Select(int.Parse).ToArray())).ToArray();
         }
 
         [Fact]
@@ -240,7 +272,7 @@ namespace Tests
         public void EndFileStopsAfterTheCurrentPage(string mode)
         {
             string dir = TestFiles.NewFolder();
-            string pdf = TextPdf(dir, "in.pdf", ("one", 0), ("two", 0), ("three", 0));
+            string pdf = TextPdf(dir, "in.pdf", 0, ("one", 0), ("two", 0), ("three", 0));
             string prefix = Path.Combine(dir, "out");
             File.WriteAllText(prefix + ".end", "");
             string outxml = Path.Combine(dir, "result.xml");
@@ -270,7 +302,7 @@ namespace Tests
         public void OrientatePdfTurnsAPageByTheDirectionOfItsText(int textAngle, int rotation)
         {
             string dir = TestFiles.NewFolder();
-            string pdf = TextPdf(dir, "in.pdf", ("upright", 0), ("turned text", textAngle));
+            string pdf = TextPdf(dir, "in.pdf", 0, ("upright", 0), ("turned text", textAngle));
             string output = Path.Combine(dir, "out.pdf");
             new PDFOrientate().DoOrientatePDF(pdf, output);
             using (PdfDocument result = PdfDocument.Open(output))
@@ -281,7 +313,7 @@ namespace Tests
         public void OrientatePdfWritesNoFileWhenNothingChanged()
         {
             string dir = TestFiles.NewFolder();
-            string pdf = TextPdf(dir, "in.pdf", ("upright", 0), ("also upright", 0));
+            string pdf = TextPdf(dir, "in.pdf", 0, ("upright", 0), ("also upright", 0));
             string output = Path.Combine(dir, "out.pdf");
             new PDFOrientate().DoOrientatePDF(pdf, output);
             Assert.False(File.Exists(output));

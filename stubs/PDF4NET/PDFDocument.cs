@@ -139,7 +139,7 @@ namespace O2S.Components.PDF4NET
                     PDFPageDestination destination = bookmark.Action.Destination;
                     int pageNumber = Pages.IndexOf(destination.Page) + 1;
                     ExplicitDestinationCoordinates at = new ExplicitDestinationCoordinates(null,
-                        destination.Top < 0 ? (double?)null : destination.Page.Height - destination.Top);
+                        destination.Page.Height - Math.Max(destination.Top, 0));
                     nodes.Add(new DocumentBookmarkNode(bookmark.Title, 0,
                         new ExplicitDestination(pageNumber, ExplicitDestinationType.XyzCoordinates, at),
                         new List<BookmarkNode>()));

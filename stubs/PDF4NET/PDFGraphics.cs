@@ -163,7 +163,7 @@ namespace O2S.Components.PDF4NET.Actions
     {
         public PDFPage Page { get; set; }
 
-        /// <summary>Top of the view in points from the page top; negative keeps the viewer's.</summary>
+        /// <summary>Top of the view in points from the page top; negative opens at the page top.</summary>
         public double Top { get; set; }
 
         /// <summary>Zoom; 0 keeps the viewer's (PdfPig writes none).</summary>

@@ -116,11 +116,13 @@ namespace O2S.Components.PDF4NET.PDFFile
 
         /// <summary>
         /// The page's letters in content order, one run while the font, size and orientation stay
-        /// the same and each letter starts where the one before it ended.
+        /// the same and each letter starts where the one before it ended. PdfPig gives the letters
+        /// from the bottom left of the page as shown (turned by /Rotate), so that is their frame.
         /// </summary>
         public PDFTextRunCollection ExtractTextRuns()
         {
             Page page = source.GetPage(number);
+            UglyToad.PdfPig.Core.PdfRectangle shown = new UglyToad.PdfPig.Core.PdfRectangle(0, 0, page.Width, page.Height);
             PDFTextRunCollection runs = new PDFTextRunCollection();
             PDFTextRun run = null;
             Letter last = null;
@@ -128,7 +130,7 @@ namespace O2S.Components.PDF4NET.PDFFile
             {
                 if (run == null || !Continues(last, letter))
                 {
-                    run = new PDFTextRun(letter, PdfPigBox);
+                    run = new PDFTextRun(letter, shown);
                     runs.Add(run);
                 }
                 run.Add(letter);

@@ -1,6 +1,6 @@
 // Stand-in for O2S.Components.PDF4NET's text runs (a commercial PDF library that can't be had
-// here): glyphs read from a page by PdfPig, with their boxes in PDF coordinates and from the
-// page's top-left corner.
+// here): glyphs read from a page by PdfPig, with their boxes from the bottom left and from the
+// top left of the page as shown.
 using System;
 using System.Collections.Generic;
 using UglyToad.PdfPig.Content;
@@ -8,7 +8,7 @@ using UglyToad.PdfPig.Core;
 
 namespace O2S.Components.PDF4NET.Text
 {
-    /// <summary>A box in PDF coordinates (points, origin at the bottom left).</summary>
+    /// <summary>A box in points from the bottom left of the page as shown.</summary>
     public class PDFBounds
     {
         public double LLX { get; internal set; }
