@@ -285,6 +285,21 @@ namespace Tests
         [Theory]
         [InlineData("EXTRACT_PAGES")]
         [InlineData("EXTRACT_TEXT")]
+        public void ASelectionWithTheLastPageFirstGoesOnToTheOtherPages(string mode)
+        {
+            string dir = TestFiles.NewFolder();
+            string pdf = TextPdf(dir, "in.pdf", 0, ("one", 0), ("two", 0));
+            string prefix = Path.Combine(dir, "out");
+            string outxml = Path.Combine(dir, "result.xml");
+            Assert.True(mode == "EXTRACT_PAGES" ? new PDFExtractPages().ExtractPages(pdf, prefix, outxml, "2,1")
+                : new PDFExtractText().ExtractText(pdf, prefix, outxml, "2,1", 72, 72));
+            Assert.Equal(new[] { "out_00000_00001_00002", "out_00001_00000_00002" },
+                Directory.GetFiles(dir, "out_*").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n));
+        }
+
+        [Theory]
+        [InlineData("EXTRACT_PAGES")]
+        [InlineData("EXTRACT_TEXT")]
         public void MissingInputWritesOutcodeOneAndTheReason(string mode)
         {
             string dir = TestFiles.NewFolder();

@@ -71,6 +71,8 @@ class ImageExtractor
                 }
                 catch (Exception e1)
                 {
+                    if (tmpfile != "")
+                        System.IO.File.Delete(tmpfile);
                     Console.WriteLine("Error opening coping: {0} - {1} - {2}", infile, tmpfile, e1.Message);
                     Console.WriteLine("Error opening file: " + infile + e.Message);
                     Program.WriteOutXml(1, outxml, e.Message);
@@ -132,7 +134,7 @@ class ImageExtractor
                     // A page whose images cannot be extracted is skipped with the same
                     // advance-and-stop check as the end of the loop.
                     page++;
-                    if (page >= doc.Pages.Count)
+                    if (PagesToExtract == "" && page >= doc.Pages.Count)
                     {
                         break;
                     }
@@ -210,6 +212,7 @@ class ImageExtractor
                      // image span the whole page.
                      imaget.SetResolution(cwh, chh);
                      imaget.Save(image_file, info1, encoderParameters);
+                     imaget.Dispose();
                     }
                     else  x.Save(image_file, info1, encoderParameters);
 
@@ -230,12 +233,12 @@ class ImageExtractor
                             // The bitmap is written as plain TIFF to memory first, then re-encoded
                             // by WPF with CCITT4.
                             imaget.Save(m1, System.Drawing.Imaging.ImageFormat.Tiff);
+                            imaget.Dispose();
                             TiffBitmapEncoder e = new TiffBitmapEncoder();
                             e.Compression = TiffCompressOption.Ccitt4;
                             e.Frames.Add(BitmapFrame.Create(m1));
-                            FileStream fileS = new FileStream(image_file, FileMode.CreateNew);
-                            e.Save(fileS);
-                            fileS.Close();
+                            using (FileStream fileS = new FileStream(image_file, FileMode.CreateNew))
+                                e.Save(fileS);
                         }
                         finally
                         {
@@ -272,10 +275,13 @@ class ImageExtractor
                        pg.Rotation = r;
                        doc1.Pages.Add(pg);
                        doc1.Save(image_file + ".pdf");
+                       doc1.Dispose();
        }
+                foreach (Bitmap bmp in bmps)
+                    bmp.Dispose();
 
                 page++;
-                if (page >= doc.Pages.Count)
+                if (PagesToExtract == "" && page >= doc.Pages.Count)
                 {
                     break;
                 }
@@ -380,10 +386,12 @@ class ImageExtractor
                     // character width measured with GDI+.
                     if (textRuns[i].FontName == "CourierNew")
                     {
-                        Graphics anchomono = Graphics.FromImage(new Bitmap(1, 1));
+                        Bitmap bmpmono = new Bitmap(1, 1);
+                        Graphics anchomono = Graphics.FromImage(bmpmono);
                         Font fmon = new Font(FontFamily.GenericMonospace, (float)(textRuns[i].FontSize), GraphicsUnit.Pixel);
                         SizeF anchosizemon = anchomono.MeasureString("a", fmon, new PointF(0, 0), StringFormat.GenericTypographic);
                         ancholetra = anchosizemon.Width;
+                        fmon.Dispose(); anchomono.Dispose(); bmpmono.Dispose();
                     }
 
                     for (int q = 0; q < wordSubWord.Count; q++)

@@ -41,6 +41,8 @@ class PDFExtractPages
                 }
                 catch (Exception e1)
                 {
+                    if (tmpfile != "")
+                        System.IO.File.Delete(tmpfile);
                     Console.WriteLine("Error opening coping: {0} - {1} - {2}", infile, tmpfile, e1.Message);
                     Console.WriteLine("Error opening file: " + infile + e.Message);
                     Program.WriteOutXml(1, outxml, e.Message);
@@ -81,6 +83,7 @@ class PDFExtractPages
                     doc1.SerialNumber = "PDF4NET-XXXXX-XXXXX-XXXXX-XXXXX-XXXXX";
                     doc1.Pages.Add(doc.Pages[page]);
                     doc1.Save(image_file);
+                    doc1.Dispose();
 
                     // A file named prefix plus ".end" stops the run after the current page and is
                     // deleted.
@@ -90,13 +93,8 @@ class PDFExtractPages
                         break;
                     }
                       
-                    // The temp copy is deleted after the first page while the document remains in
-                    // use.
-                    if (tmpfile != "")
-                        System.IO.File.Delete(tmpfile);
-
                     page++;
-                    if (page >= doc.Pages.Count)
+                    if (PagesToExtract == "" && page >= doc.Pages.Count)
                     {
                         break;
                     }
@@ -114,8 +112,9 @@ class PDFExtractPages
 
 
             }
-           
-                
+            doc.Dispose();
+            if (tmpfile != "")
+                System.IO.File.Delete(tmpfile);
 
             return true;
 

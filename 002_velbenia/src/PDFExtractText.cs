@@ -41,6 +41,8 @@ class PDFExtractText
                 }
                 catch (Exception e1)
                 {
+                    if (tmpfile != "")
+                        System.IO.File.Delete(tmpfile);
                     Console.WriteLine("Error opening coping: {0} - {1} - {2}", infile, tmpfile, e1.Message);
                     Console.WriteLine("Error opening file: " + infile + e.Message);
                     Program.WriteOutXml(1, outxml, e.Message);
@@ -88,11 +90,8 @@ class PDFExtractText
                         break;
                     }
                       
-                    if (tmpfile != "")
-                        System.IO.File.Delete(tmpfile);
-
                     page++;
-                    if (page >= doc.Pages.Count)
+                    if (PagesToExtract == "" && page >= doc.Pages.Count)
                     {
                         break;
                     }
@@ -110,8 +109,9 @@ class PDFExtractText
 
 
             }
-           
-                
+            doc.Dispose();
+            if (tmpfile != "")
+                System.IO.File.Delete(tmpfile);
 
             return true;
 

@@ -41,6 +41,8 @@ class PDFOrientate
                 }
                 catch (Exception e1)
                 {
+                    if (tmpfile != "")
+                        System.IO.File.Delete(tmpfile);
                     Console.WriteLine("Error opening coping: {0} - {1} - {2}", infile, tmpfile, e1.Message);
                     Console.WriteLine("Error opening file: " + infile + e.Message);
                     return;
@@ -132,6 +134,8 @@ class PDFOrientate
             if (doinorientate)
                 doc.Save(outfile);
             doc.Dispose();
+            if (tmpfile != "")
+                System.IO.File.Delete(tmpfile);
 
 
         }

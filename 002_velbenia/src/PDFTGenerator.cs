@@ -55,6 +55,7 @@ namespace velbenia
 
             reader.WhitespaceHandling = WhitespaceHandling.None;
             doc.Load(reader);
+            reader.Close();
 
             var output = doc.SelectSingleNode("//velbenia/document/outputfilename");
             if (output == null)
@@ -159,6 +160,7 @@ namespace velbenia
                             // Any failed size stops the whole job before any page is added, and
                             // nothing is saved.
                             Console.WriteLine("Exception in font " + ex.Message.ToString());
+                            document.Dispose();
                             return;
                         }
                     }
@@ -230,6 +232,7 @@ namespace velbenia
 
                 if (hocr!=null)
                     DrawHOCR(pagePDF, hocr,myImage.HorizontalResolution,myImage.VerticalResolution);
+                myImage.Dispose();
 
                 i++;
             }
@@ -319,12 +322,9 @@ namespace velbenia
                                 var id_val = node.Attributes["id"].Value;
                                 string title = node.Attributes["title"].Value;
 
-                                foreach (string node_attribute in title.Split(';'))
+                                foreach (string title_part in title.Split(';'))
                                 {
-                                    // Trim returns a new string that is discarded here, so the
-                                    // parts after the first ';' still start with a space and do
-                                    // not match "bbox ".
-                                    node_attribute.Trim();
+                                    string node_attribute = title_part.Trim();
                                     // Substring throws for a part shorter than 8 characters; the
                                     // catch below then skips the rest of that word.
                                     if (node_attribute.Substring(0, 8) == "x_wconf ")
@@ -437,6 +437,8 @@ namespace velbenia
                 // any text.
                 Console.WriteLine("Exception in DrawHOCR"+ex.Message.ToString());
             }
+            if (r != null)
+                r.Close();
 
             // Transparency here makes the OCR text invisible over the scan, yet it can still be
             // searched and selected.

@@ -36,6 +36,7 @@ namespace velbenia
 
             reader.WhitespaceHandling = WhitespaceHandling.None;
             doc.Load(reader);
+            reader.Close();
 
             var output = doc.SelectSingleNode("//velbenia/document/outputfilename");
             if (output == null)

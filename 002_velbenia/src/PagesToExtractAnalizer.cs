@@ -40,9 +40,8 @@ class PagesToExtractAnalizer
                         // page.
                         if(interrl[1]=="")interrl.RemoveAt(1);
                         String valinterrfirst = interrarray[0];
-                        // The check only needs a digit somewhere, so a value like "2a" passes it
-                        // and int.Parse then throws.
-                        if (!Regex.IsMatch(valinterrfirst, @"\d"))
+                        // A value that is not a whole number, like "2a", is skipped.
+                        if (!Regex.IsMatch(valinterrfirst, @"^\s*\d+\s*$"))
                             continue;
                         int valinterrfirsti = int.Parse(valinterrfirst);
 
@@ -52,7 +51,7 @@ class PagesToExtractAnalizer
                         if (interrl.Count() > 1)
                         {
                             String valinterrend = interrl[1];
-                            if (!Regex.IsMatch(valinterrend, @"\d"))
+                            if (!Regex.IsMatch(valinterrend, @"^\s*\d+\s*$"))
                                 continue;
 
                             valinterrendi = int.Parse(valinterrend);
@@ -77,7 +76,7 @@ class PagesToExtractAnalizer
                         }
                         break;
                     }
-                    if (Regex.IsMatch(interro, @"\d"))
+                    if (Regex.IsMatch(interro, @"^\s*\d+\s*$"))
                     {
                         Int32 valinterrfirst = int.Parse(interro);
                         if (valinterrfirst <= numPdfPages)

@@ -63,7 +63,7 @@ namespace velbenia
 			catch (System.Exception e)
 			{
 				Console.WriteLine("");
-				Console.WriteLine("Cannot create outxml " + outxml, e.ToString());
+				Console.WriteLine("Cannot create outxml {0}: {1}", outxml, e.ToString());
 				return;
 			}
 			writer.WriteStartElement("velbenia_info");
