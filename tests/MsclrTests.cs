@@ -221,12 +221,7 @@ namespace Tests
         [InlineData("0001 0000000011 1111101000 0000", null)]
         public void QrDataStream(string bits, string text)
         {
-            tabqrCode* qr = (tabqrCode*)Marshal.AllocHGlobal(sizeof(tabqrCode));
-            Module1.ResetDecodeState(null, qr);
-            qr->version = 1;
-            string b = bits.Replace(" ", "").PadRight(128 * 8, '0');
-            for (int i = 0; i < 128; i++)
-                qr->buffer[i] = Convert.ToByte(b.Substring(i * 8, 8), 2);
+            tabqrCode* qr = QrStream(bits);
             int result = Module1.DecodeDataStream(null, qr);
             if (text == null)
                 Assert.Equal(-1, result);
@@ -235,6 +230,27 @@ namespace Tests
                 Assert.Equal(0, result);
                 Assert.Equal(text, new string((sbyte*)qr->outbuf, 0, qr->outbufLen, Encoding.UTF8));
             }
+            Marshal.FreeHGlobal((IntPtr)qr);
+        }
+
+        private static tabqrCode* QrStream(string bits)
+        {
+            tabqrCode* qr = (tabqrCode*)Marshal.AllocHGlobal(sizeof(tabqrCode));
+            Module1.ResetDecodeState(null, qr);
+            qr->version = 1;
+            string b = bits.Replace(" ", "").PadRight(128 * 8, '0');
+            for (int i = 0; i < 128; i++)
+                qr->buffer[i] = Convert.ToByte(b.Substring(i * 8, 8), 2);
+            return qr;
+        }
+
+        // Structured append: symbol index 1, count minus one 3, parity A5.
+        [Fact]
+        public void QrStructuredAppendHeader()
+        {
+            tabqrCode* qr = QrStream("0011 0001 0011 10100101 0000");
+            Assert.Equal(0, Module1.DecodeDataStream(null, qr));
+            Assert.Equal(new[] { 1, 4, 0xA5 }, new[] { qr->Structured_Append_Index, qr->Structured_Append_Count, qr->Structured_Append_Parity });
             Marshal.FreeHGlobal((IntPtr)qr);
         }
 
@@ -375,6 +391,29 @@ namespace Tests
             Marshal.FreeHGlobal((IntPtr)state);
         }
 
+        [Fact]
+        public void DisableAllBarcodeTypesSetsEveryFlag()
+        {
+            tagST_PROPERTIES p = default;
+            Module1.disableAllBarcodeTypes(&p);
+            int* flags = (int*)&p;
+            Assert.Equal(Enumerable.Repeat(1, 18), Enumerable.Range(0, 18).Select(i => flags[i]));
+        }
+
+        // Processing the DataMatrix targets frees them and empties the list.
+        [Fact]
+        public void DatamatrixProcessEmptiesTargetList()
+        {
+            byte* state = NewSession();
+            byte* target = (byte*)Module1.malloc(96);
+            for (int i = 0; i < 96; i++)
+                target[i] = 0;
+            *(byte**)(state + 3058860) = target;
+            Module1._st_datamatrix_process(state);
+            Assert.True(*(void**)(state + 3058860) == null);
+            Marshal.FreeHGlobal((IntPtr)state);
+        }
+
         // 1-bit rows of 16 pixels, '#' black (a set bit).
         private static byte* Bits(params string[] rows)
         {
@@ -464,6 +503,8 @@ namespace Tests
             context._clean_up_list.AddLast(new Recorder(log, "last"));
             context.Dispose();
             Assert.Equal(new[] { "first", "last" }, log);
+            handle.Dispose();
+            context.Dispose();
         }
     }
 }

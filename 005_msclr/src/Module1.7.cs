@@ -195,6 +195,10 @@ unsafe partial class Module1
         while (i < c)
         {
             int d = ble(hBarcode, qr, 13);
+            if (d < 0)
+            {
+                return -1;
+            }
             int r = d / 192;
             int d1 = d - (192 * r);
             a = (256 * r) + d1;
@@ -296,9 +300,9 @@ unsafe partial class Module1
                     {
                         if (mode == 3)
                         {
-                            qr->Structured_Append_Parity = ble(hBarcode, qr, 4);
-                            qr->Structured_Append_Index = ble(hBarcode, qr, 4) + 1;
-                            qr->Structured_Append_Count = ble(hBarcode, qr, 8);
+                            qr->Structured_Append_Index = ble(hBarcode, qr, 4);
+                            qr->Structured_Append_Count = ble(hBarcode, qr, 4) + 1;
+                            qr->Structured_Append_Parity = ble(hBarcode, qr, 8);
                         }
                         else
                         {

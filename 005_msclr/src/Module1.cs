@@ -684,24 +684,24 @@ internal partial class Module1
 
     internal unsafe static void disableAllBarcodeTypes(tagST_PROPERTIES* p)
     {
-        p->disable_i2of5 = 0;
-        p->disable_trioptic39 = 0;
-        p->disable_upca = 0;
-        p->disable_upce = 0;
-        p->disable_ean8 = 0;
-        p->disable_ean13 = 0;
-        p->disable_pdf417 = 0;
-        p->disable_code93 = 0;
-        p->disable_code128 = 0;
-        p->disable_code11 = 0;
-        p->disable_databar = 0;
-        p->disable_datamatrix = 0;
-        p->disable_azteccode = 0;
-        p->disable_qrcode = 0;
-        p->disable_codablock = 0;
-        p->disable_ean2 = 0;
-        p->disable_ean5 = 0;
-        p->disable_korean = 0;
+        p->disable_i2of5 = 1;
+        p->disable_trioptic39 = 1;
+        p->disable_upca = 1;
+        p->disable_upce = 1;
+        p->disable_ean8 = 1;
+        p->disable_ean13 = 1;
+        p->disable_pdf417 = 1;
+        p->disable_code93 = 1;
+        p->disable_code128 = 1;
+        p->disable_code11 = 1;
+        p->disable_databar = 1;
+        p->disable_datamatrix = 1;
+        p->disable_azteccode = 1;
+        p->disable_qrcode = 1;
+        p->disable_codablock = 1;
+        p->disable_ean2 = 1;
+        p->disable_ean5 = 1;
+        p->disable_korean = 1;
         return;
     }
 
@@ -944,14 +944,12 @@ internal partial class Module1
                 free(*(void**)((byte*)target + 88));
             }
 
-            if (*(datamatrixTarget**)((byte*)target + 84) == null)
-            {
-                free(target);
-                break;
-            }
-
-            target = *(datamatrixTarget**)((byte*)target + 84);
+            datamatrixTarget* next = *(datamatrixTarget**)((byte*)target + 84);
+            free(target);
+            target = next;
         } while (target != null);
+
+        *(datamatrixTarget**)(state + 3058860) = null;
     }
 
     internal static unsafe void _STNoiseReductionA(void* hBarcode, tagBITMAP* pBitmap, ushort direction)

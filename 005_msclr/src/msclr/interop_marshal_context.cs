@@ -122,10 +122,11 @@ namespace msclr
 
 			private void _Cleanup_helper()
 			{
-				// Nothing resets _ip after freeing, so a second Dispose passes the same pointer to
-				// FreeHGlobal again.
 				if (this._ip != System.IntPtr.Zero)
+				{
 					System.Runtime.InteropServices.Marshal.FreeHGlobal(_ip);
+					this._ip = System.IntPtr.Zero;
+				}
 			}
 		}
 	}
