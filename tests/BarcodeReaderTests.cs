@@ -83,5 +83,12 @@ namespace Tests
             Assert.StartsWith("Using Managed Class Interface to read barcodes\r\n" + expected, results);
             Assert.DoesNotContain("Barcode 1:", results);
         }
+
+        [Fact]
+        public void ReadFromBitmapWithNoFileChosenSaysSo()
+        {
+            Assert.Equal("Using Managed Class Interface to read barcodes\r\nLoading image into a bitmap and calling ScanBarCodeFromBitmap\r\n"
+                + "ScanBarCode returned error number -1\r\n", Read("", true));
+        }
     }
 }

@@ -204,8 +204,15 @@ public class Form1 : Form
         if (CheckBitmap!.Checked)
         {
             WriteResult("Loading image into a bitmap and calling ScanBarCodeFromBitmap");
-            img = new System.Drawing.Bitmap(Barcode);
-            end_Renamed = Barcode1.ScanBarCodeFromBitmap(img);
+            try
+            {
+                using (img = new System.Drawing.Bitmap(Barcode))
+                    end_Renamed = Barcode1.ScanBarCodeFromBitmap(img);
+            }
+            catch (ArgumentException)
+            {
+                end_Renamed = -1;
+            }
         }
         else
         {
