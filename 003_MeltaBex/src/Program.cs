@@ -34,16 +34,16 @@ namespace MeltaBex
 
                         string strFrom = strings[0];
                         // The pattern only requires one digit somewhere in the text, so a value
-                        // like "3a" passes this check and still reaches int.Parse.
+                        // like "3a" passes this check and is skipped when it doesn't parse.
                         if(!System.Text.RegularExpressions.Regex.IsMatch(strFrom, "\\d" )) continue;
-                        int from = int.Parse(strFrom);
+                        if (!int.TryParse(strFrom, out int from)) continue;
                         if (from > numPdfPages) continue;
                         int to = numPdfPages;
                         if (lstStrings.Count() > 1)
                         {
                             string strTo = lstStrings[1];
                             if (!System.Text.RegularExpressions.Regex.IsMatch(strTo, "\\d")) continue;
-                            to = int.Parse(strTo);
+                            if (!int.TryParse(strTo, out to)) continue;
                             if (to > numPdfPages) to = numPdfPages;
                             // If from is greater than to, nothing is added. Duplicates and order
                             // are kept exactly as given.
@@ -66,7 +66,7 @@ namespace MeltaBex
                     else
                     {
                         if (!System.Text.RegularExpressions.Regex.IsMatch(strPage, "\\d")) continue;
-                        int n = int.Parse(strPage);
+                        if (!int.TryParse(strPage, out int n)) continue;
                         // A single page keeps its original text, and pages past the end are
                         // dropped.
                         if (n <= numPdfPages)                            
@@ -246,7 +246,7 @@ namespace MeltaBex
                         break;
                     }
                     iPage++;
-                    if (iPage >= file.PageCount) break;
+                    if (pagesToExtract == "" && iPage >= file.PageCount) break;
                     cont++;
                 }
 
@@ -271,8 +271,8 @@ namespace MeltaBex
                 if (imgFormat.Equals(ImageFormat.Tiff))
                 {
                     EncoderParameters ep = new EncoderParameters(1);
-                    // CCITT group 4 compression is meant for one-bit images.
-                    ep.Param[0] = new EncoderParameter(Encoder.Compression, (long)EncoderValue.CompressionCCITT4);
+                    // CCITT group 4 compression is meant for one-bit images; colour pages take LZW.
+                    ep.Param[0] = new EncoderParameter(Encoder.Compression, (long)(color == "BW" ? EncoderValue.CompressionCCITT4 : EncoderValue.CompressionLZW));
                     ImageCodecInfo ici = null;
                     ici = GetEncoderInfo("image/tiff");
                     b.Save(sFileout, ici, ep);
@@ -304,6 +304,10 @@ namespace MeltaBex
                 // A failed save is reported and returns false, but the caller ignores the result
                 // and continues with the next page.
                 return false;
+            }
+            finally
+            {
+                b.Dispose();
             }
             return true;
         }
