@@ -25,7 +25,6 @@ namespace Tests
 
         static string Job(string dir, string host, string upload = "", string repo = "docs", string user = "ana", string password = "pw")
         {
-            // The jobs leave their job file open, so each run gets a new one.
             string job = Path.Combine(dir, Path.GetRandomFileName() + ".xml");
             File.WriteAllText(job, "<chronocmis><connect>" + Node("host", host) + Node("User", user) + Node("Password", password)
                 + Node("repositoryid", repo) + "</connect><query>" + Node("repositoryid", repo) + "</query><upload>" + upload + "</upload></chronocmis>");
@@ -92,16 +91,18 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("Overwrite", "updated", "new")]
-        [InlineData("skip", "ignored", "old")]
-        public void ExistingDocumentIsReplacedOnlyOnOverwrite(string existAction, string flag, string content)
+        [InlineData("Overwrite", "updated", "new", "/In/a.txt")]
+        [InlineData("skip", "ignored", "old", "/In/a.txt")]
+        [InlineData("overwrite", "updated", "new", "/a.txt")]
+        [InlineData("skip", "ignored", "old", "a.txt")]
+        public void ExistingDocumentIsReplacedOnlyOnOverwrite(string existAction, string flag, string content, string dest)
         {
             string dir = TestFiles.NewFolder();
             string store = Store(dir);
-            Run("upload_batch", Job(dir, store, string.Format(UploadSettings, "overwrite") + Upload(dir, "a.txt", "old", "/In/a.txt")));
-            XmlElement upload = (XmlElement)Run("upload_batch", Job(dir, store, string.Format(UploadSettings, existAction) + Upload(dir, "a.txt", "new", "/In/a.txt"))).SelectSingleNode("uploads/upload");
+            Run("upload_batch", Job(dir, store, string.Format(UploadSettings, "overwrite") + Upload(dir, "a.txt", "old", dest)));
+            XmlElement upload = (XmlElement)Run("upload_batch", Job(dir, store, string.Format(UploadSettings, existAction) + Upload(dir, "a.txt", "new", dest))).SelectSingleNode("uploads/upload");
             Assert.Equal("true", upload.GetAttribute(flag));
-            Assert.Equal(content, File.ReadAllText(Path.Combine(store, "docs", "In", "a.txt")));
+            Assert.Equal(content, File.ReadAllText(Path.Combine(store, "docs", dest.TrimStart('/'))));
         }
 
         [Fact]
@@ -156,6 +157,18 @@ namespace Tests
             string files = Upload(dir, "none.txt", null, "/In/none.txt") + Upload(dir, "a.txt", "x", "/In/a.txt");
             XmlElement result = Run("upload_batch", Job(dir, Store(dir), string.Format(UploadSettings, "overwrite") + files));
             Assert.Equal(new[] { "File not found", "" }, result.SelectNodes("uploads/upload").Cast<XmlElement>().Select(u => u.GetAttribute("desc")));
+        }
+
+        /// <summary>An entry without src, and one whose src is a folder, which can't be read as a file.</summary>
+        [Theory]
+        [InlineData("<uploadfile dest=\"/In/none.txt\"/>")]
+        [InlineData("<uploadfile src=\"{0}\" dest=\"/In/none.txt\"/>")]
+        public void SourceThatCanNotBeReadIsAnErrorAndTheBatchGoesOn(string entry)
+        {
+            string dir = TestFiles.NewFolder();
+            string files = string.Format(entry, dir) + Upload(dir, "a.txt", "x", "/In/a.txt");
+            XmlElement result = Run("upload_batch", Job(dir, Store(dir), string.Format(UploadSettings, "overwrite") + files));
+            Assert.Equal(new[] { "error", "ok" }, result.SelectNodes("uploads/upload/@result").Cast<XmlNode>().Select(n => n.Value));
         }
 
         [Theory]

@@ -46,6 +46,10 @@ namespace jallavik
                 Console.WriteLine("Invalid input file");
                 return;
             }
+            finally
+            {
+                reader.Close();
+            }
 
             // Stays 0 until a full success document has been written. The Finalize block checks
             // this value to decide whether to write the error document instead.
@@ -243,6 +247,10 @@ namespace jallavik
             {
                 Console.WriteLine("Invalid input file");
                 return;
+            }
+            finally
+            {
+                reader.Close();
             }
 
             int outcode = 0;
@@ -449,6 +457,10 @@ namespace jallavik
                 Console.WriteLine("Invalid input file");
                 return;
             }
+            finally
+            {
+                reader.Close();
+            }
 
             int outcode = 0;
             string errorinfo = "";
@@ -591,9 +603,8 @@ namespace jallavik
                 if (a_dest != null)
                     p_dest = a_dest.Value;
 
-                System.IO.FileInfo fi = new System.IO.FileInfo(p_src);
-                // A missing src is reported by UploadDocument as "File not found".
-                long tam = fi.Exists ? fi.Length : 0;
+                // A missing or absent src is reported by UploadDocument.
+                long tam = System.IO.File.Exists(p_src) ? new System.IO.FileInfo(p_src).Length : 0;
                 Console.WriteLine("-->Uploading {0}/{1} {2} Bytes", ++np, nodes_upload.Count, tam);
                 // Any result other than 1 (only -1 is returned) closes the partial result file.
                 // Finalize then overwrites it with an error document, because outcode is still 0.
@@ -772,6 +783,10 @@ namespace jallavik
                 pathdoc = "/";
                 docname = p_dest;
             }
+            // The folder is a path from the root, so "/report.pdf" goes into "/" and "a/report.pdf"
+            // into "/a".
+            if (!pathdoc.StartsWith("/"))
+                pathdoc = "/" + pathdoc;
 
             Console.WriteLine("    Folder: {0}", pathdoc);
             Console.WriteLine("    Document: {0}", docname);
@@ -836,7 +851,7 @@ namespace jallavik
                         ICmisObject objdocex = null;
                         try
                         {
-                            string pathdocfull = pathdoc + "/" + docname;
+                            string pathdocfull = pathdoc.TrimEnd('/') + "/" + docname;
                             // A successful lookup means a document already exists at that path. A
                             // not-found CMIS exception lands in the empty catch below, and the
                             // upload proceeds.
@@ -1055,8 +1070,11 @@ namespace jallavik
                         xmlw.WriteAttributeString("result", "error");
                         xmlw.WriteAttributeString("desc", descerror);
                         // ErrorContent holds the server's error body, written as CDATA inside the
-                        // upload element.
-                        xmlw.WriteCData(ex.ErrorContent);
+                        // upload element, or as escaped text when it holds a "]]>", which CDATA can't.
+                        if (ex.ErrorContent != null && ex.ErrorContent.Contains("]]>"))
+                            xmlw.WriteString(ex.ErrorContent);
+                        else
+                            xmlw.WriteCData(ex.ErrorContent);
                         xmlw.WriteEndElement();
                         return 1;
                     }
@@ -1085,8 +1103,9 @@ namespace jallavik
                 }
                 catch (System.Exception ex)
                 {
-                    // This handler only reports I/O failures, such as a missing or locked src file
-                    // when it is opened. All of them are reported as "File not found".
+                    // I/O failures, such as a missing or locked src file when it is opened, are all
+                    // reported as "File not found"; any other failure, such as an unreadable or
+                    // absent src, by its message.
                     if (ex is System.IO.FileNotFoundException || ex is System.IO.IOException)
                     {
                         Console.ForegroundColor = ConsoleColor.Red;
@@ -1098,6 +1117,11 @@ namespace jallavik
                         Console.ForegroundColor = ConsoleColor.Green;
                         return 1;
                     }
+                    descerror = ex.Message;
+                    Console.WriteLine(descerror);
+                    xmlw.WriteAttributeString("result", "error");
+                    xmlw.WriteAttributeString("desc", descerror);
+                    xmlw.WriteEndElement();
                 }
             }
             catch (CmisBaseException ex)

@@ -77,10 +77,16 @@ namespace DotCMIS.Client.Impl
             return (IFolder)GetObject("/");
         }
 
-        /// <summary>Empty segments are skipped, so "/a/b/" and "//a/b" are "/a/b", and "" is the root.</summary>
+        /// <summary>A path starts with "/" and may end with one, so "/a/b/" is "/a/b"; an empty name
+        /// within it, as in "//a", names nothing.</summary>
         public ICmisObject GetObjectByPath(string path)
         {
-            return GetObject("/" + string.Join("/", path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)));
+            if (path == null || !path.StartsWith("/"))
+                throw new CmisBaseException("Path must start with '/': " + path);
+            string id = path.Length > 1 && path.EndsWith("/") ? path.Substring(0, path.Length - 1) : path;
+            if (id != "/" && id.Substring(1).Split('/').Contains(""))
+                throw new CmisBaseException("Object not found: " + path);
+            return GetObject(id);
         }
 
         internal ICmisObject GetObject(string id)
