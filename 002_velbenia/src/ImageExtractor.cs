@@ -260,23 +260,30 @@ class ImageExtractor
                     }
                 }
 
-                // hOCR is written only for single-image pages, so its pixel coordinates match that
-                // image's resolution; it uses the last image name plus ".html".
-                if (bmps.Length == 1 && extractText ==1)
-                    ExtractOCR(ip, image_file + ".html", cwh, chh);
+                try
+                {
+                    // hOCR is written only for single-image pages, so its pixel coordinates match that
+                    // image's resolution; it uses the last image name plus ".html".
+                    if (bmps.Length == 1 && extractText ==1)
+                        ExtractOCR(ip, image_file + ".html", cwh, chh);
 
 
-                  if (bExtractOriginalPages && bmps.Length == 1)
-                  {
-                       PDFDocument doc1 = new PDFDocument();
-                       doc1.SerialNumber = "PDF4NET-XXXXX-XXXXX-XXXXX-XXXXX-XXXXX";
-                       // Restores the original rotation before the page is copied into its own
-                       // PDF.
-                       pg.Rotation = r;
-                       doc1.Pages.Add(pg);
-                       doc1.Save(image_file + ".pdf");
-                       doc1.Dispose();
-       }
+                    if (bExtractOriginalPages && bmps.Length == 1)
+                    {
+                         PDFDocument doc1 = new PDFDocument();
+                         doc1.SerialNumber = "PDF4NET-XXXXX-XXXXX-XXXXX-XXXXX-XXXXX";
+                         // Restores the original rotation before the page is copied into its own
+                         // PDF.
+                         pg.Rotation = r;
+                         doc1.Pages.Add(pg);
+                         doc1.Save(image_file + ".pdf");
+                         doc1.Dispose();
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception: page {0} - {1}", page, e.Message);
+                }
                 foreach (Bitmap bmp in bmps)
                     bmp.Dispose();
 

@@ -179,9 +179,13 @@ namespace velbenia
                     if (args.GetLength(0) > 4)
                     {
                         string temp1 = args[4];
-                        // Convert.ToInt32 throws on text that is not a number, and nothing here
-                        // catches it.
-                        img_extract_option = Convert.ToInt32(temp1);
+                        // An option that is not a number is reported in the result XML, which is
+                        // the sixth argument, as ExtractImages does with its errors.
+                        if (!int.TryParse(temp1, out img_extract_option))
+                        {
+                            WriteOutXml(1, args.GetLength(0) > 5 ? args[5] : "", "Option " + temp1 + " is not a number");
+                            return;
+                        }
                     }
                     String javascript_file_out = "";
                     if (args.GetLength(0) > 5)
@@ -219,8 +223,15 @@ namespace velbenia
                     if (args.GetLength(0) > 7)
                         iamop = args[7];
 
+                    int resX, resY;
+                    if (!int.TryParse(temp2, out resX) || !int.TryParse(temp3, out resY))
+                    {
+                        WriteOutXml(1, iamop, "Resolution " + temp2 + " x " + temp3 + " is not a number");
+                        return;
+                    }
+
                     PDFExtractText px = new PDFExtractText();
-                    if (px.ExtractText(infile, outxml, iamop, temp1, Convert.ToInt32(temp2), Convert.ToInt32(temp3)) == true)
+                    if (px.ExtractText(infile, outxml, iamop, temp1, resX, resY) == true)
                     {
                         WriteOutXml(0, iamop, "");
                         return;

@@ -218,43 +218,48 @@ namespace MeltaBex
                 if (totalPages == 0) totalPages = file.PageCount;
                 int iPage = 0;
                 int cont = 0;
-                while (true)
+                try
                 {
-                    // With no selection, iPage starts at 0 and steps through every page. With a
-                    // selection, each pass takes the next listed page and converts it to
-                    // zero-based.
-                    if (pagesToExtract != ""){
-                        // If a selection was given but nothing in it matched, the loop ends before
-                        // any page is rendered.
-                        if (pages.Count <= 0) break;
-                        iPage = int.Parse(pages[0]) - 1;
-                         pages.RemoveAt(0);
-                    }
-                    
-                    // Each output name is the prefix, the run counter, the zero-based page index
-                    // and the total page count, each padded to five digits. For example, prefix
-                    // "out", counter 0, page index 2, total 10 and JPEG give
-                    // out_00000_00002_00010.jpg.
-                    string sFileOut = string.Format("{0}_{1:00000}_{2:00000}_{3:00000}.{4}", outfile, cont, iPage,  totalPages, ext);
-                    SaveRasterPage(file, iPage, sFileOut, Convert.ToInt32(strRes), strColor, imgFormat, pdfFile);
-                    // The stop marker is checked only after a page has been saved, so the current
-                    // page always finishes. The marker is deleted so that it does not stop the
-                    // next run.
-                    if (File.Exists(outfile + ".end"))
+                    while (true)
                     {
-                        File.Delete(outfile + ".end");
-                        break;
+                        // With no selection, iPage starts at 0 and steps through every page. With a
+                        // selection, each pass takes the next listed page and converts it to
+                        // zero-based.
+                        if (pagesToExtract != ""){
+                            // If a selection was given but nothing in it matched, the loop ends before
+                            // any page is rendered.
+                            if (pages.Count <= 0) break;
+                            iPage = int.Parse(pages[0]) - 1;
+                             pages.RemoveAt(0);
+                        }
+                    
+                        // Each output name is the prefix, the run counter, the zero-based page index
+                        // and the total page count, each padded to five digits. For example, prefix
+                        // "out", counter 0, page index 2, total 10 and JPEG give
+                        // out_00000_00002_00010.jpg.
+                        string sFileOut = string.Format("{0}_{1:00000}_{2:00000}_{3:00000}.{4}", outfile, cont, iPage,  totalPages, ext);
+                        SaveRasterPage(file, iPage, sFileOut, Convert.ToInt32(strRes), strColor, imgFormat, pdfFile);
+                        // The stop marker is checked only after a page has been saved, so the current
+                        // page always finishes. The marker is deleted so that it does not stop the
+                        // next run.
+                        if (File.Exists(outfile + ".end"))
+                        {
+                            File.Delete(outfile + ".end");
+                            break;
+                        }
+                        iPage++;
+                        if (pagesToExtract == "" && iPage >= file.PageCount) break;
+                        cont++;
                     }
-                    iPage++;
-                    if (pagesToExtract == "" && iPage >= file.PageCount) break;
-                    cont++;
                 }
-
-                // The document is disposed before the temporary copy is deleted, because the copy
-                // is still held open until then.
-                file.Dispose();
-                if (strTemp != "")
-                    File.Delete(strTemp);
+                finally
+                {
+                    // The document is disposed before the temporary copy is deleted, because the copy
+                    // is still held open until then.
+                    file.Dispose();
+                    if (strTemp != "")
+                        File.Delete(strTemp);
+                }
 
             }
         }
