@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    // 005_msclr: the engine's routines, called with no image (a session state only where the
+    // msclr: the engine's routines, called with no image (a session state only where the
     // routine reads one). Expected values come from the symbologies' standards.
     public unsafe class MsclrTests
     {

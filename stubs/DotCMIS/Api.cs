@@ -1,5 +1,5 @@
 // Stand-in for Apache Chemistry's DotCMIS client library (its public types and interfaces), which
-// the registry doesn't serve. Only the members that 001_jallavik calls are here; the work is done
+// the registry doesn't serve. Only the members that jallavik calls are here; the work is done
 // by the folder repository in FolderRepository.cs.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for Softek's barcode SDK (SoftekBarcodeLib2.BarcodeReader, its managed class), a
-// commercial library that can't be had here. Only the members that 004_BarcodeReader calls.
+// commercial library that can't be had here. Only the members that BarcodeReader calls.
 // ZXing.Net does the decoding. The Read* settings (-1 on, 0 off) choose the formats (ReadCode25 is
 // interleaved 2 of 5), MinLength and MaxLength bound the value's length, MultipleRead (non-zero)
 // finds more than one barcode, and ScanDirection's bits (1 left to right, 2 top to bottom, 4 right
