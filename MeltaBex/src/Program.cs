@@ -278,8 +278,7 @@ namespace MeltaBex
                     EncoderParameters ep = new EncoderParameters(1);
                     // CCITT group 4 compression is meant for one-bit images; colour pages take LZW.
                     ep.Param[0] = new EncoderParameter(Encoder.Compression, (long)(color == "BW" ? EncoderValue.CompressionCCITT4 : EncoderValue.CompressionLZW));
-                    ImageCodecInfo ici = null;
-                    ici = GetEncoderInfo("image/tiff");
+                    ImageCodecInfo ici = GetEncoderInfo("image/tiff");
                     b.Save(sFileout, ici, ep);
                 }
                 else if (imgFormat.Equals(ImageFormat.Jpeg))
