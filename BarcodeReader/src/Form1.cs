@@ -195,7 +195,7 @@ public class Form1 : Form
         Barcode1.MaxLength = 99;
         Barcode1.MedianFilter = 0;
         int end_Renamed = 0, page, Counter;
-        var Barcode = ImageFile!.Text;
+        var file = ImageFile!.Text;
 
         Results!.Text = "";
         WriteResult("Using Managed Class Interface to read barcodes");
@@ -206,7 +206,7 @@ public class Form1 : Form
             WriteResult("Loading image into a bitmap and calling ScanBarCodeFromBitmap");
             try
             {
-                using (img = new System.Drawing.Bitmap(Barcode))
+                using (img = new System.Drawing.Bitmap(file))
                     end_Renamed = Barcode1.ScanBarCodeFromBitmap(img);
             }
             catch (ArgumentException)
@@ -216,7 +216,7 @@ public class Form1 : Form
         }
         else
         {
-            end_Renamed = Barcode1.ScanBarCode(Barcode);
+            end_Renamed = Barcode1.ScanBarCode(file);
         }
 
         if (end_Renamed < 0)
