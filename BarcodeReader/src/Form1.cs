@@ -194,7 +194,7 @@ public class Form1 : Form
         Barcode1.MinLength = 4;
         Barcode1.MaxLength = 99;
         Barcode1.MedianFilter = 0;
-        int end_Renamed = 0, page, Counter;
+        int barcodeCount = 0, page, Counter;
         var file = ImageFile!.Text;
 
         Results!.Text = "";
@@ -207,23 +207,23 @@ public class Form1 : Form
             try
             {
                 using (img = new System.Drawing.Bitmap(file))
-                    end_Renamed = Barcode1.ScanBarCodeFromBitmap(img);
+                    barcodeCount = Barcode1.ScanBarCodeFromBitmap(img);
             }
             catch (ArgumentException)
             {
-                end_Renamed = -1;
+                barcodeCount = -1;
             }
         }
         else
         {
-            end_Renamed = Barcode1.ScanBarCode(file);
+            barcodeCount = Barcode1.ScanBarCode(file);
         }
 
-        if (end_Renamed < 0)
-            WriteResult("ScanBarCode returned error number " + Conversions.ToString(end_Renamed));
-        if (end_Renamed == 0)
+        if (barcodeCount < 0)
+            WriteResult("ScanBarCode returned error number " + Conversions.ToString(barcodeCount));
+        if (barcodeCount == 0)
             WriteResult("Sorry - no barcodes were found in this image");
-        var loopTo = end_Renamed;
+        var loopTo = barcodeCount;
         for (Counter = 1; Counter <= loopTo;)
         {
             WriteResult("");
