@@ -223,8 +223,7 @@ public class Form1 : Form
             WriteResult("ScanBarCode returned error number " + Conversions.ToString(barcodeCount));
         if (barcodeCount == 0)
             WriteResult("Sorry - no barcodes were found in this image");
-        var loopTo = barcodeCount;
-        for (Counter = 1; Counter <= loopTo;)
+        for (Counter = 1; Counter <= barcodeCount;)
         {
             WriteResult("");
             WriteResult("Barcode " + Conversions.ToString(Counter) + ":");
