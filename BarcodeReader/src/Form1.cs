@@ -194,8 +194,8 @@ public class Form1 : Form
         Barcode1.MinLength = 4;
         Barcode1.MaxLength = 99;
         Barcode1.MedianFilter = 0;
-        int end_Renamed = 0, page, Counter;
-        var Barcode = ImageFile!.Text;
+        int barcodeCount = 0, page, Counter;
+        var file = ImageFile!.Text;
 
         Results!.Text = "";
         WriteResult("Using Managed Class Interface to read barcodes");
@@ -206,25 +206,24 @@ public class Form1 : Form
             WriteResult("Loading image into a bitmap and calling ScanBarCodeFromBitmap");
             try
             {
-                using (img = new System.Drawing.Bitmap(Barcode))
-                    end_Renamed = Barcode1.ScanBarCodeFromBitmap(img);
+                using (img = new System.Drawing.Bitmap(file))
+                    barcodeCount = Barcode1.ScanBarCodeFromBitmap(img);
             }
             catch (ArgumentException)
             {
-                end_Renamed = -1;
+                barcodeCount = -1;
             }
         }
         else
         {
-            end_Renamed = Barcode1.ScanBarCode(Barcode);
+            barcodeCount = Barcode1.ScanBarCode(file);
         }
 
-        if (end_Renamed < 0)
-            WriteResult("ScanBarCode returned error number " + Conversions.ToString(end_Renamed));
-        if (end_Renamed == 0)
+        if (barcodeCount < 0)
+            WriteResult("ScanBarCode returned error number " + Conversions.ToString(barcodeCount));
+        if (barcodeCount == 0)
             WriteResult("Sorry - no barcodes were found in this image");
-        var loopTo = end_Renamed;
-        for (Counter = 1; Counter <= loopTo;)
+        for (Counter = 1; Counter <= barcodeCount;)
         {
             WriteResult("");
             WriteResult("Barcode " + Conversions.ToString(Counter) + ":");
