@@ -708,7 +708,7 @@ namespace jallavik
                     foldprop["cmis:objectTypeId"] = "cmis:folder";
                     try
                     {
-                        IFolder newfolder = (IFolder)folder.CreateFolder(foldprop);
+                        IFolder newfolder = folder.CreateFolder(foldprop);
                         Console.WriteLine("        Folder Created: " + newfolder.Id);
                     }
                     catch (CmisBaseException ex)
@@ -932,7 +932,7 @@ namespace jallavik
                                             // the Int64 42. "decimal:3.5" uses Convert.ToDecimal
                                             // with the current culture. Any other value is sent as
                                             // a string.
-                                            string sval = p_value.Value.ToString();
+                                            string sval = p_value.Value;
                                             try
                                             {
                                                 if (sval.Length >= 5 && sval.Substring(0, 5).Equals("date:"))
