@@ -672,10 +672,9 @@ namespace jallavik
         /// </summary>
         public static bool CreateFolder(ISession session, string folderPath, ref string descerror)
         {
-            string path = folderPath;
             // Leading, trailing and doubled slashes produce empty segments, which the loop skips.
             // For example, "/a//b/" yields "", "a", "", "b", "".
-            string[] pathpieces = path.Split(new[] { '/' });
+            string[] pathpieces = folderPath.Split(new[] { '/' });
             if (pathpieces == null)
             {
                 descerror = "Invalide destination path";
@@ -684,8 +683,7 @@ namespace jallavik
 
             string xpath = "/";
             int i = 0;
-            int x = pathpieces.Count();
-            for (i = 0; i < x; i++)
+            for (i = 0; i < pathpieces.Length; i++)
             {
                 IFolder folder = null;
                 string name = pathpieces[i];
