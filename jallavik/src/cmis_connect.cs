@@ -681,7 +681,7 @@ namespace jallavik
                 return false;
             }
 
-            string xpath = "/";
+            string parentpath = "/";
             int i = 0;
             for (i = 0; i < pathpieces.Length; i++)
             {
@@ -691,15 +691,15 @@ namespace jallavik
                 try
                 {
                     // The lookup failing with a CMIS exception is taken to mean the folder is
-                    // absent. The parent path in xpath already exists at this point, because
+                    // absent. The parent, parentpath, already exists at this point, because
                     // earlier iterations found or created it.
-                    folder = (IFolder)session.GetObjectByPath(xpath + name);
+                    folder = (IFolder)session.GetObjectByPath(parentpath + name);
                 }
                 catch (CmisBaseException)
                 {
                     // The parent is looked up by its path with a trailing slash, for example "/a/"
                     // when creating "b" under "/a".
-                    folder = (IFolder)session.GetObjectByPath(xpath);
+                    folder = (IFolder)session.GetObjectByPath(parentpath);
                     // Create folder
                     Dictionary<string, object> foldprop = new Dictionary<string, object>();
                     foldprop["cmis:name"] = name;
@@ -716,9 +716,9 @@ namespace jallavik
                     }
                 }
 
-                // xpath keeps a trailing slash so the next segment can be appended directly. For
-                // example, "/" becomes "/a/" and then "/a/b/".
-                xpath = xpath + name + "/";
+                // parentpath keeps a trailing slash so the next segment can be appended directly.
+                // For example, "/" becomes "/a/" and then "/a/b/".
+                parentpath = parentpath + name + "/";
             }
 
             return true;
