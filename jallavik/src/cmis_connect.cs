@@ -603,7 +603,7 @@ namespace jallavik
                 if (a_dest != null)
                     p_dest = a_dest.Value;
 
-                // A missing or absent src is reported by UploadDocument.
+                // A missing src file, or an absent src attribute, is reported by UploadDocument.
                 long tam = System.IO.File.Exists(p_src) ? new System.IO.FileInfo(p_src).Length : 0;
                 Console.WriteLine("-->Uploading {0}/{1} {2} Bytes", ++np, nodes_upload.Count, tam);
                 // Any result other than 1 (only -1 is returned) closes the partial result file.
