@@ -603,7 +603,7 @@ namespace jallavik
                 if (a_dest != null)
                     p_dest = a_dest.Value;
 
-                // A missing or absent src is reported by UploadDocument.
+                // A missing src file, or an absent src attribute, is reported by UploadDocument.
                 long tam = System.IO.File.Exists(p_src) ? new System.IO.FileInfo(p_src).Length : 0;
                 Console.WriteLine("-->Uploading {0}/{1} {2} Bytes", ++np, nodes_upload.Count, tam);
                 // Any result other than 1 (only -1 is returned) closes the partial result file.
@@ -672,20 +672,18 @@ namespace jallavik
         /// </summary>
         public static bool CreateFolder(ISession session, string folderPath, ref string descerror)
         {
-            string path = folderPath;
             // Leading, trailing and doubled slashes produce empty segments, which the loop skips.
             // For example, "/a//b/" yields "", "a", "", "b", "".
-            string[] pathpieces = path.Split(new[] { '/' });
+            string[] pathpieces = folderPath.Split(new[] { '/' });
             if (pathpieces == null)
             {
                 descerror = "Invalide destination path";
                 return false;
             }
 
-            string xpath = "/";
+            string parentpath = "/";
             int i = 0;
-            int x = pathpieces.Count();
-            for (i = 0; i < x; i++)
+            for (i = 0; i < pathpieces.Length; i++)
             {
                 IFolder folder = null;
                 string name = pathpieces[i];
@@ -693,22 +691,22 @@ namespace jallavik
                 try
                 {
                     // The lookup failing with a CMIS exception is taken to mean the folder is
-                    // absent. The parent path in xpath already exists at this point, because
+                    // absent. The parent, parentpath, already exists at this point, because
                     // earlier iterations found or created it.
-                    folder = (IFolder)session.GetObjectByPath(xpath + name);
+                    folder = (IFolder)session.GetObjectByPath(parentpath + name);
                 }
                 catch (CmisBaseException)
                 {
                     // The parent is looked up by its path with a trailing slash, for example "/a/"
                     // when creating "b" under "/a".
-                    folder = (IFolder)session.GetObjectByPath(xpath);
+                    folder = (IFolder)session.GetObjectByPath(parentpath);
                     // Create folder
                     Dictionary<string, object> foldprop = new Dictionary<string, object>();
                     foldprop["cmis:name"] = name;
                     foldprop["cmis:objectTypeId"] = "cmis:folder";
                     try
                     {
-                        IFolder newfolder = (IFolder)folder.CreateFolder(foldprop);
+                        IFolder newfolder = folder.CreateFolder(foldprop);
                         Console.WriteLine("        Folder Created: " + newfolder.Id);
                     }
                     catch (CmisBaseException ex)
@@ -718,9 +716,9 @@ namespace jallavik
                     }
                 }
 
-                // xpath keeps a trailing slash so the next segment can be appended directly. For
-                // example, "/" becomes "/a/" and then "/a/b/".
-                xpath = xpath + name + "/";
+                // parentpath keeps a trailing slash so the next segment can be appended directly.
+                // For example, "/" becomes "/a/" and then "/a/b/".
+                parentpath = parentpath + name + "/";
             }
 
             return true;
@@ -932,7 +930,7 @@ namespace jallavik
                                             // the Int64 42. "decimal:3.5" uses Convert.ToDecimal
                                             // with the current culture. Any other value is sent as
                                             // a string.
-                                            string sval = p_value.Value.ToString();
+                                            string sval = p_value.Value;
                                             try
                                             {
                                                 if (sval.Length >= 5 && sval.Substring(0, 5).Equals("date:"))
