@@ -178,34 +178,35 @@ namespace velbenia
                     int img_extract_option = 1;
                     if (args.GetLength(0) > 4)
                     {
-                        string temp1 = args[4];
+                        string option = args[4];
                         // An option that is not a number is reported in the result XML, which is
                         // the sixth argument, as ExtractImages does with its errors.
-                        if (!int.TryParse(temp1, out img_extract_option))
+                        if (!int.TryParse(option, out img_extract_option))
                         {
-                            WriteOutXml(1, args.GetLength(0) > 5 ? args[5] : "", "Option " + temp1 + " is not a number");
+                            WriteOutXml(1, args.GetLength(0) > 5 ? args[5] : "", "Option " + option + " is not a number");
                             return;
                         }
                     }
-                    String javascript_file_out = "";
+                    String resultxml = "";
                     if (args.GetLength(0) > 5)
-                        javascript_file_out = args[5];
+                        resultxml = args[5];
 
-                    String attachixsalix_file_out = "";
+                    String pages = "";
                     if (args.GetLength(0) > 6)
-                        attachixsalix_file_out = args[6];
+                        pages = args[6];
 
-                    bool bJavascript = false;
+                    bool bExtractOriginalPages = false;
                     if (args.GetLength(0) > 7)
                     {
                         if (args[7] == "1")
-                            bJavascript = true;
+                            bExtractOriginalPages = true;
                     }
 
-                    if (ie.ExtractImages(infile, outxml, img_extract_option, javascript_file_out, attachixsalix_file_out, bJavascript) == true)
+                    if (ie.ExtractImages(infile, outxml, img_extract_option, resultxml, pages, bExtractOriginalPages) == true)
                     {
-                        // Success is written to the JavaScript output path, not to outxml.
-                        WriteOutXml(0, javascript_file_out, "");
+                        // Success is written to the result XML, the sixth argument; outxml is the
+                        // prefix of the image files here.
+                        WriteOutXml(0, resultxml, "");
                         return;
                     }
                 }
@@ -216,24 +217,24 @@ namespace velbenia
                         WriteHelp();
                         return;
                     }
-                    string temp1 = args[4];
-                    string temp2 = args[5];
-                    string temp3 = args[6];
-                    String iamop = "";
+                    string pages = args[4];
+                    string resXText = args[5];
+                    string resYText = args[6];
+                    String resultxml = "";
                     if (args.GetLength(0) > 7)
-                        iamop = args[7];
+                        resultxml = args[7];
 
                     int resX, resY;
-                    if (!int.TryParse(temp2, out resX) || !int.TryParse(temp3, out resY))
+                    if (!int.TryParse(resXText, out resX) || !int.TryParse(resYText, out resY))
                     {
-                        WriteOutXml(1, iamop, "Resolution " + temp2 + " x " + temp3 + " is not a number");
+                        WriteOutXml(1, resultxml, "Resolution " + resXText + " x " + resYText + " is not a number");
                         return;
                     }
 
                     PDFExtractText px = new PDFExtractText();
-                    if (px.ExtractText(infile, outxml, iamop, temp1, resX, resY) == true)
+                    if (px.ExtractText(infile, outxml, resultxml, pages, resX, resY) == true)
                     {
-                        WriteOutXml(0, iamop, "");
+                        WriteOutXml(0, resultxml, "");
                         return;
                     }
                 }
@@ -244,17 +245,17 @@ namespace velbenia
                         WriteHelp();
                         return;
                     }
-                    string temp1 = args[4];
+                    string pages = args[4];
                     string temp2 = args[5];
                     string temp3 = args[6];
-                    String iamop = "";
+                    String resultxml = "";
                     if (args.GetLength(0) > 7)
-                        iamop = args[7];
+                        resultxml = args[7];
 
                     PDFExtractPages px = new PDFExtractPages();
-                    if (px.ExtractPages(infile, outxml, iamop, temp1) == true)
+                    if (px.ExtractPages(infile, outxml, resultxml, pages) == true)
                     {
-                        WriteOutXml(0, iamop, "");
+                        WriteOutXml(0, resultxml, "");
                         return;
                     }
                 }
