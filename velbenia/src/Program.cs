@@ -246,8 +246,6 @@ namespace velbenia
                         return;
                     }
                     string pages = args[4];
-                    string temp2 = args[5];
-                    string temp3 = args[6];
                     String resultxml = "";
                     if (args.GetLength(0) > 7)
                         resultxml = args[7];
