@@ -64,9 +64,9 @@ class PDFOrientate
                 PDFTextRunCollection textRuns = ip.ExtractTextRuns();
 
                 #region "get page orientation"
-                int ors0 = 0;
-                int ors90 = 0;
-                int ors180 = 0;
+                int runs90 = 0;
+                int runs270 = 0;
+                int runs180 = 0;
                 for (int i = 0; i < textRuns.Count; i++)
                 {
                     PDFTextRun x = textRuns[i];
@@ -74,16 +74,16 @@ class PDFOrientate
                     // Counts runs at exactly 90 and near 270 and 180 degrees; other angles are not
                     // counted.
                     if (x.Orientation==90)
-                        ors0++;
+                        runs90++;
                     if (x.Orientation > 269 && x.Orientation < 271)
-                        ors90++;
+                        runs270++;
                     if (x.Orientation > 179 && x.Orientation < 181)
-                        ors180++;
+                        runs180++;
 
                 }
 
                 // 180 wins only when it outnumbers both others, regardless of page orientation.
-                if (ors180 > ors0 && ors180 > ors90)
+                if (runs180 > runs90 && runs180 > runs270)
                 {
                     pg.Rotation = PDFRotationMode.Rotate180;
                       doinorientate = true;
@@ -91,28 +91,28 @@ class PDFOrientate
                 }
                 // For both orientations, more 90-degree runs give Rotate90 and more 270-degree
                 // runs give Rotate270; equal counts change nothing.
-                if (pg.Orientation == PDFPageOrientation.Portrait && ors0 > ors90)
+                if (pg.Orientation == PDFPageOrientation.Portrait && runs90 > runs270)
                 {
                     pg.Rotation = PDFRotationMode.Rotate90;
                     doinorientate = true;
                     continue;
                 }
 
-                if (pg.Orientation == PDFPageOrientation.Portrait && ors90 > ors0)
+                if (pg.Orientation == PDFPageOrientation.Portrait && runs270 > runs90)
                 {
                     pg.Rotation = PDFRotationMode.Rotate270;
                     doinorientate = true;
                     continue;
                 }
 
-                if (pg.Orientation == PDFPageOrientation.Landscape && ors90 > ors0)
+                if (pg.Orientation == PDFPageOrientation.Landscape && runs270 > runs90)
                 {
                     pg.Rotation = PDFRotationMode.Rotate270;
                     doinorientate = true;
                     continue;
                 }
 
-                if (pg.Orientation == PDFPageOrientation.Landscape && ors0 >ors90)
+                if (pg.Orientation == PDFPageOrientation.Landscape && runs90 >runs270)
                 {
                     pg.Rotation = PDFRotationMode.Rotate90;
                     doinorientate = true;
