@@ -341,9 +341,6 @@ class ImageExtractor
 
                     List<PDFGlyph> wordSubWord = new List<PDFGlyph>();
                     Double StartWordx = textRuns[i].PDFBounds.LLX;
-                    double StartWordy = textRuns[i].PDFBounds.LLY;
-                    double StartWord2x = textRuns[i].PDFBounds.URX;
-                    double StartWord2y = textRuns[i].PDFBounds.URY;
 
 
                     while(true)
@@ -383,7 +380,6 @@ class ImageExtractor
                         {
                             break;
                         }
-                        Double StartWord2Xx = nextTextRun.PDFBounds.URX;
                         i++;
                     }
 

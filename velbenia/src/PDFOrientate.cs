@@ -59,7 +59,6 @@ class PDFOrientate
                 PDFPage pg = doc.Pages[page];
                 
 
-                PDFRotationMode rot = pg.Rotation;
                 PDFImportedPage ip = doc.Pages[page] as PDFImportedPage;
                 PDFTextRunCollection textRuns = ip.ExtractTextRuns();
 
