@@ -109,10 +109,10 @@ class ImageExtractor
                 // feeds the resolution math below.
                 PDFImportedPage ip = doc.Pages[page] as PDFImportedPage;
 
-                double iwh,ihh;
+                double pageWidth,pageHeight;
                 
-                iwh=ip.Width;
-                ihh=ip.Height;
+                pageWidth=ip.Width;
+                pageHeight=ip.Height;
 
                 string image_file="";
 
@@ -141,10 +141,10 @@ class ImageExtractor
                     continue;
                 }
 
-                Int32 cwh,chh;
+                Int32 resX,resY;
                 // Default resolution passed to the hOCR writer when no 1-bit single image set a
                 // real one.
-                cwh = 200; chh = 200;
+                resX = 200; resY = 200;
                 
 
                 for (Int32 n = 0; n < bmps.Length; n++)
@@ -205,12 +205,12 @@ class ImageExtractor
                     {
                      // Pixels per inch from pixels over page inches, e.g. 2550 px wide on a 612 pt
                      // page gives 2550 / 8.5 = 300 dpi.
-                     cwh=Convert.ToInt32(x.Width / (iwh / 72.0));
-                     chh=Convert.ToInt32(x.Height / (ihh / 72.0));
+                     resX=Convert.ToInt32(x.Width / (pageWidth / 72.0));
+                     resY=Convert.ToInt32(x.Height / (pageHeight / 72.0));
                      Bitmap imaget = new Bitmap(x);
                      // Only a page made of one image gets a real dpi, since only then does the
                      // image span the whole page.
-                     imaget.SetResolution(cwh, chh);
+                     imaget.SetResolution(resX, resY);
                      imaget.Save(image_file, info1, encoderParameters);
                      imaget.Dispose();
                     }
@@ -226,9 +226,9 @@ class ImageExtractor
                             Bitmap imaget = new Bitmap(x);
                             if (bmps.Length == 1) //without fragmentate 
                             {
-                                cwh = Convert.ToInt32(x.Width / (iwh / 72.0));
-                                chh = Convert.ToInt32(x.Height / (ihh / 72.0));
-                                imaget.SetResolution(cwh, chh);
+                                resX = Convert.ToInt32(x.Width / (pageWidth / 72.0));
+                                resY = Convert.ToInt32(x.Height / (pageHeight / 72.0));
+                                imaget.SetResolution(resX, resY);
                             }
                             // The bitmap is written as plain TIFF to memory first, then re-encoded
                             // by WPF with CCITT4.
@@ -265,7 +265,7 @@ class ImageExtractor
                     // hOCR is written only for single-image pages, so its pixel coordinates match that
                     // image's resolution; it uses the last image name plus ".html".
                     if (bmps.Length == 1 && extractText ==1)
-                        ExtractOCR(ip, image_file + ".html", cwh, chh);
+                        ExtractOCR(ip, image_file + ".html", resX, resY);
 
 
                     if (bExtractOriginalPages && bmps.Length == 1)
