@@ -370,12 +370,12 @@ class ImageExtractor
                         {
                             break;
                         }
-                        Double num = firstGlyph.DisplayBounds.Left - ((endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width));
+                        Double gap = firstGlyph.DisplayBounds.Left - ((endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width));
                         // Runs are joined only on the same top line and when the gap is at least
                         // -1 pt and under 20% of the scaled font size, e.g. under 2 pt at size 10;
                         // a space on either side also ends the word.
-                        if (endGlyph.DisplayBounds.Top != firstGlyph.DisplayBounds.Top || num < -1.0 ||
-                            num >= (double)(startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8)) 
+                        if (endGlyph.DisplayBounds.Top != firstGlyph.DisplayBounds.Top || gap < -1.0 ||
+                            gap >= (double)(startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8)) 
                             || firstGlyph.Text == " " || endGlyph.Text == " ")
                         {
                             break;
@@ -402,29 +402,29 @@ class ImageExtractor
                         PDFGlyph firstGlyph = wordSubWord[q];
                         if (firstGlyph.Text != "\u00A0" && firstGlyph.Text != " ")
                         {
-                            string nextEndGlyph = "";
+                            string word = "";
 
-                            double nextEndGlyphx;
-                            double nextEndGlyphy;
-                            double endGlyphx;
-                            double endGlyphy;
-                            nextEndGlyphx = firstGlyph.DisplayBounds.Left;
-                            nextEndGlyphy = firstGlyph.DisplayBounds.Top;
-                            endGlyphx = firstGlyph.DisplayBounds.Left;
-                            endGlyphy = firstGlyph.DisplayBounds.Top + firstGlyph.DisplayBounds.Height;
+                            double wordLeft;
+                            double wordTop;
+                            double wordRight;
+                            double wordBottom;
+                            wordLeft = firstGlyph.DisplayBounds.Left;
+                            wordTop = firstGlyph.DisplayBounds.Top;
+                            wordRight = firstGlyph.DisplayBounds.Left;
+                            wordBottom = firstGlyph.DisplayBounds.Top + firstGlyph.DisplayBounds.Height;
                             if (firstGlyph.DisplayBounds.Height == 0)
                             {
                                 // A glyph with zero height gets its top raised by one font size so
                                 // the box is not flat.
-                                nextEndGlyphy = firstGlyph.DisplayBounds.Top - textRuns[i].FontSize;
+                                wordTop = firstGlyph.DisplayBounds.Top - textRuns[i].FontSize;
                             }
 
                             if (textRuns[i].FontName == "CourierNew" && q > 0)
                             {
                                 // Monospace x is the run start plus q character widths, e.g. 6 pt
                                 // wide at q 3 from 100 gives 118.
-                                nextEndGlyphx = ancholetra * q + StartWordx;
-                                endGlyphx = nextEndGlyphx;
+                                wordLeft = ancholetra * q + StartWordx;
+                                wordRight = wordLeft;
                             }
 
                             // Gathers glyphs up to the next space, non-breaking space or glyph
@@ -438,22 +438,22 @@ class ImageExtractor
                                 {
                                     break;
                                 }
-                                nextEndGlyph = nextEndGlyph +firstGlyph.Text;
+                                word = word +firstGlyph.Text;
                                 if (ancholetra > 0.0)
                                 {
-                                    endGlyphx = endGlyphx + ancholetra;
+                                    wordRight = wordRight + ancholetra;
                                 }
                                 else
                                 {
-                                    endGlyphx = firstGlyph.DisplayBounds.Left + firstGlyph.DisplayBounds.Width;
+                                    wordRight = firstGlyph.DisplayBounds.Left + firstGlyph.DisplayBounds.Width;
                                 }
                                 q++;
                             }
 
-                            if (nextEndGlyph != "")
+                            if (word != "")
                             {
-                                AddPalabra(nextEndGlyph, writer, nextEndGlyphx, nextEndGlyphy, endGlyphx,
-                                           endGlyphy, hResolution, vResolution,
+                                AddPalabra(word, writer, wordLeft, wordTop, wordRight,
+                                           wordBottom, hResolution, vResolution,
                                            ref nWord);
                             }
 
