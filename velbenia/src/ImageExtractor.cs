@@ -244,7 +244,7 @@ class ImageExtractor
                         {
                             if (m1 != null)
                             {
-                                ((IDisposable)m1).Dispose();
+                                m1.Dispose();
                             }
                         }
                     
@@ -360,7 +360,7 @@ class ImageExtractor
                         {
                             break;
                         }
-                        PDFGlyph endGlyph = startTextRun.Glyphs[(startTextRun.Glyphs.Count - 1)];
+                        PDFGlyph endGlyph = startTextRun.Glyphs[startTextRun.Glyphs.Count - 1];
                         if (endGlyph.DisplayBounds == null)
                         {
                             break;
@@ -370,12 +370,12 @@ class ImageExtractor
                         {
                             break;
                         }
-                        Double gap = firstGlyph.DisplayBounds.Left - ((endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width));
+                        Double gap = firstGlyph.DisplayBounds.Left - (endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width);
                         // Runs are joined only on the same top line and when the gap is at least
                         // -1 pt and under 20% of the scaled font size, e.g. under 2 pt at size 10;
                         // a space on either side also ends the word.
                         if (endGlyph.DisplayBounds.Top != firstGlyph.DisplayBounds.Top || gap < -1.0 ||
-                            gap >= (double)(startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8)) 
+                            gap >= startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8) 
                             || firstGlyph.Text == " " || endGlyph.Text == " ")
                         {
                             break;
@@ -491,7 +491,7 @@ class ImageExtractor
 
         private static float PxToPdfPt(Double px, Int32 resolution)
         {
-            return ((float)((px / ((double)resolution)) * 72.0));
+            return (float)(px / resolution * 72.0);
         }
 
         private static void AddPalabra(string strPalabra, StreamWriter writer, Double x, Double y,Double sx,Double sy,Int32 hResolution, Int32 vResolution,

@@ -222,8 +222,8 @@ namespace velbenia
 
                 // The page size in points is pixels / dpi * 72, so the image fills the page at its
                 // true size; e.g. 2480 px at 300 dpi gives 595.2 pt.
-                pagePDF.Width = (double)(myImage.Width / myImage.HorizontalResolution * 72f);
-                pagePDF.Height = (double)((myImage.Height / myImage.VerticalResolution) * 72);
+                pagePDF.Width = myImage.Width / myImage.HorizontalResolution * 72f;
+                pagePDF.Height = (myImage.Height / myImage.VerticalResolution) * 72;
                 
                 Console.WriteLine("Processing page (" + pw + " x " + ph + "): " + i);
                 // The image is drawn from its path over the whole page with no aspect ratio kept;
@@ -287,7 +287,7 @@ namespace velbenia
         /// </summary>
         private static float px_tomm(int px, float resinch)
         {
-            return (float)(((float)((float)px) / resinch) * 25.4);
+            return (float)(((float)px / resinch) * 25.4);
             // converion is: 25.4mm = 1 inch
         }
 
