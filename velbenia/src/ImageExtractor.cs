@@ -109,10 +109,10 @@ class ImageExtractor
                 // feeds the resolution math below.
                 PDFImportedPage ip = doc.Pages[page] as PDFImportedPage;
 
-                double iwh,ihh;
+                double pageWidth,pageHeight;
                 
-                iwh=ip.Width;
-                ihh=ip.Height;
+                pageWidth=ip.Width;
+                pageHeight=ip.Height;
 
                 string image_file="";
 
@@ -141,10 +141,10 @@ class ImageExtractor
                     continue;
                 }
 
-                Int32 cwh,chh;
+                Int32 resX,resY;
                 // Default resolution passed to the hOCR writer when no 1-bit single image set a
                 // real one.
-                cwh = 200; chh = 200;
+                resX = 200; resY = 200;
                 
 
                 for (Int32 n = 0; n < bmps.Length; n++)
@@ -205,12 +205,12 @@ class ImageExtractor
                     {
                      // Pixels per inch from pixels over page inches, e.g. 2550 px wide on a 612 pt
                      // page gives 2550 / 8.5 = 300 dpi.
-                     cwh=Convert.ToInt32(x.Width / (iwh / 72.0));
-                     chh=Convert.ToInt32(x.Height / (ihh / 72.0));
+                     resX=Convert.ToInt32(x.Width / (pageWidth / 72.0));
+                     resY=Convert.ToInt32(x.Height / (pageHeight / 72.0));
                      Bitmap imaget = new Bitmap(x);
                      // Only a page made of one image gets a real dpi, since only then does the
                      // image span the whole page.
-                     imaget.SetResolution(cwh, chh);
+                     imaget.SetResolution(resX, resY);
                      imaget.Save(image_file, info1, encoderParameters);
                      imaget.Dispose();
                     }
@@ -226,9 +226,9 @@ class ImageExtractor
                             Bitmap imaget = new Bitmap(x);
                             if (bmps.Length == 1) //without fragmentate 
                             {
-                                cwh = Convert.ToInt32(x.Width / (iwh / 72.0));
-                                chh = Convert.ToInt32(x.Height / (ihh / 72.0));
-                                imaget.SetResolution(cwh, chh);
+                                resX = Convert.ToInt32(x.Width / (pageWidth / 72.0));
+                                resY = Convert.ToInt32(x.Height / (pageHeight / 72.0));
+                                imaget.SetResolution(resX, resY);
                             }
                             // The bitmap is written as plain TIFF to memory first, then re-encoded
                             // by WPF with CCITT4.
@@ -244,7 +244,7 @@ class ImageExtractor
                         {
                             if (m1 != null)
                             {
-                                ((IDisposable)m1).Dispose();
+                                m1.Dispose();
                             }
                         }
                     
@@ -265,7 +265,7 @@ class ImageExtractor
                     // hOCR is written only for single-image pages, so its pixel coordinates match that
                     // image's resolution; it uses the last image name plus ".html".
                     if (bmps.Length == 1 && extractText ==1)
-                        ExtractOCR(ip, image_file + ".html", cwh, chh);
+                        ExtractOCR(ip, image_file + ".html", resX, resY);
 
 
                     if (bExtractOriginalPages && bmps.Length == 1)
@@ -341,9 +341,6 @@ class ImageExtractor
 
                     List<PDFGlyph> wordSubWord = new List<PDFGlyph>();
                     Double StartWordx = textRuns[i].PDFBounds.LLX;
-                    double StartWordy = textRuns[i].PDFBounds.LLY;
-                    double StartWord2x = textRuns[i].PDFBounds.URX;
-                    double StartWord2y = textRuns[i].PDFBounds.URY;
 
 
                     while(true)
@@ -363,7 +360,7 @@ class ImageExtractor
                         {
                             break;
                         }
-                        PDFGlyph endGlyph = startTextRun.Glyphs[(startTextRun.Glyphs.Count - 1)];
+                        PDFGlyph endGlyph = startTextRun.Glyphs[startTextRun.Glyphs.Count - 1];
                         if (endGlyph.DisplayBounds == null)
                         {
                             break;
@@ -373,17 +370,16 @@ class ImageExtractor
                         {
                             break;
                         }
-                        Double num = firstGlyph.DisplayBounds.Left - ((endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width));
+                        Double gap = firstGlyph.DisplayBounds.Left - (endGlyph.DisplayBounds.Left + endGlyph.DisplayBounds.Width);
                         // Runs are joined only on the same top line and when the gap is at least
                         // -1 pt and under 20% of the scaled font size, e.g. under 2 pt at size 10;
                         // a space on either side also ends the word.
-                        if (endGlyph.DisplayBounds.Top != firstGlyph.DisplayBounds.Top || num < -1.0 ||
-                            num >= (double)(startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8)) 
+                        if (endGlyph.DisplayBounds.Top != firstGlyph.DisplayBounds.Top || gap < -1.0 ||
+                            gap >= startTextRun.ScaledFontSize - (startTextRun.ScaledFontSize * 0.8) 
                             || firstGlyph.Text == " " || endGlyph.Text == " ")
                         {
                             break;
                         }
-                        Double StartWord2Xx = nextTextRun.PDFBounds.URX;
                         i++;
                     }
 
@@ -406,29 +402,29 @@ class ImageExtractor
                         PDFGlyph firstGlyph = wordSubWord[q];
                         if (firstGlyph.Text != "\u00A0" && firstGlyph.Text != " ")
                         {
-                            string nextEndGlyph = "";
+                            string word = "";
 
-                            double nextEndGlyphx;
-                            double nextEndGlyphy;
-                            double endGlyphx;
-                            double endGlyphy;
-                            nextEndGlyphx = firstGlyph.DisplayBounds.Left;
-                            nextEndGlyphy = firstGlyph.DisplayBounds.Top;
-                            endGlyphx = firstGlyph.DisplayBounds.Left;
-                            endGlyphy = firstGlyph.DisplayBounds.Top + firstGlyph.DisplayBounds.Height;
+                            double wordLeft;
+                            double wordTop;
+                            double wordRight;
+                            double wordBottom;
+                            wordLeft = firstGlyph.DisplayBounds.Left;
+                            wordTop = firstGlyph.DisplayBounds.Top;
+                            wordRight = firstGlyph.DisplayBounds.Left;
+                            wordBottom = firstGlyph.DisplayBounds.Top + firstGlyph.DisplayBounds.Height;
                             if (firstGlyph.DisplayBounds.Height == 0)
                             {
                                 // A glyph with zero height gets its top raised by one font size so
                                 // the box is not flat.
-                                nextEndGlyphy = firstGlyph.DisplayBounds.Top - textRuns[i].FontSize;
+                                wordTop = firstGlyph.DisplayBounds.Top - textRuns[i].FontSize;
                             }
 
                             if (textRuns[i].FontName == "CourierNew" && q > 0)
                             {
                                 // Monospace x is the run start plus q character widths, e.g. 6 pt
                                 // wide at q 3 from 100 gives 118.
-                                nextEndGlyphx = ancholetra * q + StartWordx;
-                                endGlyphx = nextEndGlyphx;
+                                wordLeft = ancholetra * q + StartWordx;
+                                wordRight = wordLeft;
                             }
 
                             // Gathers glyphs up to the next space, non-breaking space or glyph
@@ -442,22 +438,22 @@ class ImageExtractor
                                 {
                                     break;
                                 }
-                                nextEndGlyph = nextEndGlyph +firstGlyph.Text;
+                                word = word +firstGlyph.Text;
                                 if (ancholetra > 0.0)
                                 {
-                                    endGlyphx = endGlyphx + ancholetra;
+                                    wordRight = wordRight + ancholetra;
                                 }
                                 else
                                 {
-                                    endGlyphx = firstGlyph.DisplayBounds.Left + firstGlyph.DisplayBounds.Width;
+                                    wordRight = firstGlyph.DisplayBounds.Left + firstGlyph.DisplayBounds.Width;
                                 }
                                 q++;
                             }
 
-                            if (nextEndGlyph != "")
+                            if (word != "")
                             {
-                                AddPalabra(nextEndGlyph, writer, nextEndGlyphx, nextEndGlyphy, endGlyphx,
-                                           endGlyphy, hResolution, vResolution,
+                                AddPalabra(word, writer, wordLeft, wordTop, wordRight,
+                                           wordBottom, hResolution, vResolution,
                                            ref nWord);
                             }
 
@@ -495,7 +491,7 @@ class ImageExtractor
 
         private static float PxToPdfPt(Double px, Int32 resolution)
         {
-            return ((float)((px / ((double)resolution)) * 72.0));
+            return (float)(px / resolution * 72.0);
         }
 
         private static void AddPalabra(string strPalabra, StreamWriter writer, Double x, Double y,Double sx,Double sy,Int32 hResolution, Int32 vResolution,
