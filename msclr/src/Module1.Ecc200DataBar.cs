@@ -742,14 +742,14 @@ internal partial class Module1
 	{
 		double m, cosi, tani;
 		int res;
-		double dx1dx2 = bnf(qr->x[0] - qr->x[3]);
-		double dy1dy2 = bnf(qr->y[0] - qr->y[3]);
+		double dx1dx2 = abs(qr->x[0] - qr->x[3]);
+		double dy1dy2 = abs(qr->y[0] - qr->y[3]);
 		double dist = dx1dx2 * dx1dx2 + dy1dy2 * dy1dy2;
 		dist = sqrt(dist);
 
 		// Whichever of x or y spans more between points 0 and 3 decides which runs give each
 		// axis's module size.
-		if (bnf(qr->x[0] - qr->x[3]) > bnf(qr->y[0] - qr->y[3])) {
+		if (abs(qr->x[0] - qr->x[3]) > abs(qr->y[0] - qr->y[3])) {
 			qr->XMmm = (float)((qr->tl[1] + qr->tl[2]) / 14.0);
 			qr->XTab = qr->XMmm;
 			qr->YMmm = (float)((qr->tl[0] + qr->tl[3]) / 14.0);

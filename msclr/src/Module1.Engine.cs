@@ -20,7 +20,7 @@ internal unsafe partial class Module1
     private const int ResultFlag = 40;
     private const int ResultHits = 308;
 
-    internal static int bnf(int v) => v < 0 ? -v : v;
+    internal static int abs(int v) => v < 0 ? -v : v;
 
     internal static int IsClose(float a, float b, float tolerance) => fabs(a - b) < tolerance ? 1 : 0;
 

@@ -853,10 +853,10 @@ return (0);
 }
 // Rejects the shape only when the two sides fit none of the ratios 1:1, 1:2, 1:3 or 1:4 within a
 // third of side one, so rectangular symbols pass.
-if (((bnf((d1egree) - (d2egree))) > (d1egree / 3)) &&
-			((bnf((2 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((bnf((3 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((bnf((4 * d2egree) - (d1egree))) > (d1egree / 3)))
+if (((abs((d1egree) - (d2egree))) > (d1egree / 3)) &&
+			((abs((2 * d2egree) - (d1egree))) > (d1egree / 3)) &&
+			((abs((3 * d2egree) - (d1egree))) > (d1egree / 3)) &&
+			((abs((4 * d2egree) - (d1egree))) > (d1egree / 3)))
 {
 return (0);
 }

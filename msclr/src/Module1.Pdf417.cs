@@ -100,7 +100,7 @@ internal partial class Module1
 			}
 			else
 			{
-				int num3 = Module1.bnf(num2 * num);
+				int num3 = Module1.abs(num2 * num);
 				int num5 = (pRect1->right - pRect1->left) * (pRect1->bottom - pRect1->top);
 				int num6 = (pRect2->right - pRect2->left) * (pRect2->bottom - pRect2->top);
 				// A zero-area rectangle would divide by zero, so both percentages are reported as

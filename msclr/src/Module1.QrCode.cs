@@ -415,7 +415,7 @@ unsafe partial class Module1
             while (i < 3)
             {
                 int pixel = bjy(hBarcode, (int)(((float)x) + ((double)k) * (qr->cellWidth)), (int)(((float)y) + ((double)i) * (qr->cellHeight)));
-                if ((bnf(k) == 2) || (bnf(i) == 2))
+                if ((abs(k) == 2) || (abs(i) == 2))
                 {
                     if (pixel == 0)
                     {
@@ -424,7 +424,7 @@ unsafe partial class Module1
                 }
                 else
                 {
-                    if ((bnf(k) == 1) || (bnf(i) == 1))
+                    if ((abs(k) == 1) || (abs(i) == 1))
                     {
                         if (pixel != 0)
                         {

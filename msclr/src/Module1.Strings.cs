@@ -263,7 +263,7 @@ internal partial class Module1
         }
         for (int i = 1; i < 4; i++)
         {
-            if (bnf(runs[i] - runs[0]) > tolerance)
+            if (abs(runs[i] - runs[0]) > tolerance)
             {
                 return 0;
             }
@@ -282,7 +282,7 @@ internal partial class Module1
         }
         for (int i = 2; i < 6; i++)
         {
-            if (bnf(runs[i] - runs[1]) > tolerance)
+            if (abs(runs[i] - runs[1]) > tolerance)
             {
                 return 0;
             }

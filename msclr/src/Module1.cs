@@ -442,7 +442,7 @@ internal partial class Module1
         }
 
         average = total / count;
-        if ((bnf(nextSum - average) > average / 6))
+        if ((abs(nextSum - average) > average / 6))
         {
             return -1;
         }
@@ -833,7 +833,7 @@ internal partial class Module1
                     break;
                 }
 
-                if (bnf(runs[j + i] - width) > tolerance)
+                if (abs(runs[j + i] - width) > tolerance)
                 {
                     break;
                 }
@@ -902,7 +902,7 @@ internal partial class Module1
         }
 
         int* area = (int*)t;
-        return bnf(area[4] - area[5]) * bnf(area[0] - area[1]);
+        return abs(area[4] - area[5]) * abs(area[0] - area[1]);
     }
 
     internal static unsafe void _st_datamatrix_process(void* hBarcode)
