@@ -24,8 +24,6 @@ internal unsafe partial class Module1
 
     internal static int IsClose(float a, float b, float tolerance) => fabs(a - b) < tolerance ? 1 : 0;
 
-    internal static void bmy(void* p) => free(p);
-
     internal static void* myRealloc(void* p, uint oldSize, uint newSize)
     {
         void* q = malloc(newSize);

@@ -84,7 +84,7 @@ namespace msclr
 			{
 				// Nothing assigns _ptr in this class, so it stays null and this call never runs.
 				if (this._ptr != null)
-					Module1.bmy((void*)this._ptr);
+					Module1.free(this._ptr);
 			}
 		}
 
