@@ -698,23 +698,23 @@ internal partial class Module1
 	{
 		int res;
 		if (qr->SingleSample != 0) {
-			res = bjy(hBarcode, x, y);
+			res = GetPixel(hBarcode, x, y);
 		} else {
 			if (black != 0) {
-				if (bjy(hBarcode, x, y) != 0)
+				if (GetPixel(hBarcode, x, y) != 0)
 					res = 1;
 				else {
-					if (bjy(hBarcode, x + dx, y + dy) != 0 &&
-						(bjy(hBarcode, x + dy, y - dx) != 0 ||
-						 bjy(hBarcode, x - dy, y + dx) != 0 ||
-						 bjy(hBarcode, x + dy * 2, y - dx * 2) != 0 ||
-						 bjy(hBarcode, x - dy * 2, y + dx * 2) != 0))
+					if (GetPixel(hBarcode, x + dx, y + dy) != 0 &&
+						(GetPixel(hBarcode, x + dy, y - dx) != 0 ||
+						 GetPixel(hBarcode, x - dy, y + dx) != 0 ||
+						 GetPixel(hBarcode, x + dy * 2, y - dx * 2) != 0 ||
+						 GetPixel(hBarcode, x - dy * 2, y + dx * 2) != 0))
 						res = 1;
 					else
 						res = 0;
 				}
 			} else {
-				if (bjy(hBarcode, x, y) != 0 && bjy(hBarcode, x + dx, y + dy) != 0)
+				if (GetPixel(hBarcode, x, y) != 0 && GetPixel(hBarcode, x + dx, y + dy) != 0)
 					res = 1;
 				else
 					res = 0;
@@ -731,10 +731,10 @@ internal partial class Module1
 		int i = 0, s0;
 		tagST_BARCODE_STATE *pState = (tagST_BARCODE_STATE*)hBarcode;
 		int res;
-		s0 = bjy(hBarcode, x, y);
+		s0 = GetPixel(hBarcode, x, y);
 		do{
 			x += dx; y += dy; i++;
-		} while (x >= 0 && y >= 0 && x < pState->m_iWidth && y < pState->m_iHeight && bjy(hBarcode, x, y) == s0);
+		} while (x >= 0 && y >= 0 && x < pState->m_iWidth && y < pState->m_iHeight && GetPixel(hBarcode, x, y) == s0);
 		res = i;
 		return res;
 	}

@@ -36,7 +36,7 @@ internal unsafe partial class Module1
     }
 
     // One pixel of the image: 1 for black, 0 for white or outside.
-    internal static int bjy(void* hBarcode, int x, int y)
+    internal static int GetPixel(void* hBarcode, int x, int y)
     {
         tagST_BARCODE_STATE* s = (tagST_BARCODE_STATE*)hBarcode;
         if (x < 0 || y < 0 || x >= s->m_iWidth || y >= s->m_iHeight)

@@ -361,7 +361,7 @@ unsafe partial class Module1
         int i = 0;
         while (i < st)
         {
-            if (bjy(hBarcode, x + (i * dx), y + (i * dy)) == 0)
+            if (GetPixel(hBarcode, x + (i * dx), y + (i * dy)) == 0)
             {
                 break;
             }
@@ -381,7 +381,7 @@ unsafe partial class Module1
             int j = i;
             while (j < st)
             {
-                if (bjy(hBarcode, x + (j * dx), y + (j * dy)) != 0)
+                if (GetPixel(hBarcode, x + (j * dx), y + (j * dy)) != 0)
                 {
                     break;
                 }
@@ -414,7 +414,7 @@ unsafe partial class Module1
             i = -2;
             while (i < 3)
             {
-                int pixel = bjy(hBarcode, (int)(((float)x) + ((double)k) * (qr->cellWidth)), (int)(((float)y) + ((double)i) * (qr->cellHeight)));
+                int pixel = GetPixel(hBarcode, (int)(((float)x) + ((double)k) * (qr->cellWidth)), (int)(((float)y) + ((double)i) * (qr->cellHeight)));
                 if ((abs(k) == 2) || (abs(i) == 2))
                 {
                     if (pixel == 0)
