@@ -170,7 +170,7 @@ internal unsafe partial class Module1
     }
 
     // Next bits (up to 31) of the QR data stream, first bit highest; -1 past the data.
-    internal static int ble(void* hBarcode, tabqrCode* qr, int n)
+    internal static int ReadBits(void* hBarcode, tabqrCode* qr, int n)
     {
         if (qr->bufferLen + n > qr->bufferSize * 8)
         {
@@ -196,9 +196,9 @@ internal unsafe partial class Module1
     }
 
     // Numeric segment: three digits in 10 bits, a last two in 7 or one in 4.
-    internal static int blh(void* hBarcode, tabqrCode* qr)
+    internal static int DecodeNumericSegment(void* hBarcode, tabqrCode* qr)
     {
-        int count = ble(hBarcode, qr, qr->version < 10 ? 10 : qr->version < 27 ? 12 : 14);
+        int count = ReadBits(hBarcode, qr, qr->version < 10 ? 10 : qr->version < 27 ? 12 : 14);
         if (count < 0)
         {
             return -1;
@@ -206,7 +206,7 @@ internal unsafe partial class Module1
         while (count > 0)
         {
             int digits = count >= 3 ? 3 : count;
-            int v = ble(hBarcode, qr, digits == 3 ? 10 : digits == 2 ? 7 : 4);
+            int v = ReadBits(hBarcode, qr, digits == 3 ? 10 : digits == 2 ? 7 : 4);
             if (v < 0 || v >= (digits == 3 ? 1000 : digits == 2 ? 100 : 10))
             {
                 return -1;
@@ -224,9 +224,9 @@ internal unsafe partial class Module1
     }
 
     // Alphanumeric segment: two characters in 11 bits (45 * first + second), a last one in 6.
-    internal static int bli(void* hBarcode, tabqrCode* qr)
+    internal static int DecodeAlphanumericSegment(void* hBarcode, tabqrCode* qr)
     {
-        int count = ble(hBarcode, qr, qr->version < 10 ? 9 : qr->version < 27 ? 11 : 13);
+        int count = ReadBits(hBarcode, qr, qr->version < 10 ? 9 : qr->version < 27 ? 11 : 13);
         if (count < 0)
         {
             return -1;
@@ -235,7 +235,7 @@ internal unsafe partial class Module1
         {
             if (count >= 2)
             {
-                int v = ble(hBarcode, qr, 11);
+                int v = ReadBits(hBarcode, qr, 11);
                 if (v < 0 || AddQrChar(qr, ToAlphanumericChar(v / 45)) < 0 || AddQrChar(qr, ToAlphanumericChar(v % 45)) < 0)
                 {
                     return -1;
@@ -244,7 +244,7 @@ internal unsafe partial class Module1
             }
             else
             {
-                if (AddQrChar(qr, ToAlphanumericChar(ble(hBarcode, qr, 6))) < 0)
+                if (AddQrChar(qr, ToAlphanumericChar(ReadBits(hBarcode, qr, 6))) < 0)
                 {
                     return -1;
                 }

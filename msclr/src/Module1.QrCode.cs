@@ -147,11 +147,11 @@ unsafe partial class Module1
         {
             bitLength = 16;
         } 
-        int count = ble(hBarcode, qr, bitLength);
+        int count = ReadBits(hBarcode, qr, bitLength);
         int i = 0;
         while (i < count)
         {
-            int c = ble(hBarcode, qr, 8);
+            int c = ReadBits(hBarcode, qr, 8);
             if (c < 0)
             {
                 return -1;
@@ -190,11 +190,11 @@ unsafe partial class Module1
                 bitLength = 12;
             }
         } 
-        int c = ble(hBarcode, qr, bitLength);
+        int c = ReadBits(hBarcode, qr, bitLength);
         i = 0;
         while (i < c)
         {
-            int d = ble(hBarcode, qr, 13);
+            int d = ReadBits(hBarcode, qr, 13);
             if (d < 0)
             {
                 return -1;
@@ -228,14 +228,14 @@ unsafe partial class Module1
 
     internal static unsafe int DecodeEciSegment(void* hBarcode, tabqrCode* qr)
     {
-        int i = ble(hBarcode, qr, 8);
+        int i = ReadBits(hBarcode, qr, 8);
         int q;
         if ((i & 128) != 0)
         {
-            int r = ble(hBarcode, qr, 8);
+            int r = ReadBits(hBarcode, qr, 8);
             if ((i & 64) != 0)
             {
-                int n = ble(hBarcode, qr, 8);
+                int n = ReadBits(hBarcode, qr, 8);
                 i &= 63;
                 q = (i << 16) + (r << 8) + n;
             }
@@ -266,7 +266,7 @@ unsafe partial class Module1
         qr->outbufSize = 4086 /*ST_MAX_INPUT*/;
         while (true)
         {
-            int mode = ble(hBarcode, qr, 4);
+            int mode = ReadBits(hBarcode, qr, 4);
             if (mode <= 0)
             {
                 break;
@@ -282,7 +282,7 @@ unsafe partial class Module1
             {
                 if (mode == 1)
                 {
-                    if (blh(hBarcode, qr) < 0)
+                    if (DecodeNumericSegment(hBarcode, qr) < 0)
                     {
                         return -1 /*SS_ERROR*/;
                     }
@@ -291,7 +291,7 @@ unsafe partial class Module1
                 {
                     if (mode == 2)
                     {
-                        if (bli(hBarcode, qr) < 0)
+                        if (DecodeAlphanumericSegment(hBarcode, qr) < 0)
                         {
                             return -1 /*SS_ERROR*/;
                         }
@@ -300,9 +300,9 @@ unsafe partial class Module1
                     {
                         if (mode == 3)
                         {
-                            qr->Structured_Append_Index = ble(hBarcode, qr, 4);
-                            qr->Structured_Append_Count = ble(hBarcode, qr, 4) + 1;
-                            qr->Structured_Append_Parity = ble(hBarcode, qr, 8);
+                            qr->Structured_Append_Index = ReadBits(hBarcode, qr, 4);
+                            qr->Structured_Append_Count = ReadBits(hBarcode, qr, 4) + 1;
+                            qr->Structured_Append_Parity = ReadBits(hBarcode, qr, 8);
                         }
                         else
                         {
