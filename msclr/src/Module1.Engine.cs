@@ -4,10 +4,10 @@ using System.Text;
 
 internal unsafe partial class Module1
 {
-    // _st_module_bits: a run counts as one module within iModuleSize * auj + 1 pixels, and as a
-    // wide element when it is auk modules.
-    internal const float auj = 0.25f;
-    internal const float auk = 2.0f;
+    // _st_module_bits: a run counts as one module within iModuleSize * ModuleTolerance + 1
+    // pixels, and as a wide element when it is WideModuleRatio modules.
+    internal const float ModuleTolerance = 0.25f;
+    internal const float WideModuleRatio = 2.0f;
 
     // Result slots: 2048 of 324 bytes from offset 9064 of the state, their count at 860. A slot
     // holds the text, the type and the alternative characters (pointers, in this order), the

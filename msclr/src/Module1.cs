@@ -474,7 +474,7 @@ internal partial class Module1
 
         tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
-        tolerance = (float)((double)iModuleSize * (double)auj);
+        tolerance = (float)((double)iModuleSize * (double)ModuleTolerance);
         tolerance = (float)(tolerance + 1.0);
 
         weight = 64;
@@ -487,7 +487,7 @@ internal partial class Module1
                 return -1;
             }
 
-            if (IsClose((float)((double)(float)runs[(int)index + i] / (double)auk), iModuleSize, tolerance) != 0)
+            if (IsClose((float)((double)(float)runs[(int)index + i] / (double)WideModuleRatio), iModuleSize, tolerance) != 0)
             {
                 result = result + weight;
             }
