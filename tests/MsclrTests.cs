@@ -31,7 +31,7 @@ namespace Tests
             {
                 Assert.Equal(codeword, Module1._st_pdf417_cluster(cluster, s));
                 if (cluster == 3)
-                    Assert.Equal(codeword, Module1.bek(s));
+                    Assert.Equal(codeword, Module1.Pdf417Cluster3Codeword(s));
             }
         }
 

@@ -1,6 +1,7 @@
-// Stand-in: the engine's decoders (bbh, bcd, bae, azo, azp, bgg, bhc, bmb, bej, bel, datamatrix,
-// datamatrixFromCorners) are not part of these files. Each member here is a plain stand-in that
-// lets the calling code run: it finds nothing, changes nothing and reports no match.
+// Stand-in: the engine's decoders (bbh, bcd, bae, azo, azp, bgg, bhc, bmb, Pdf417Cluster0Codeword,
+// Pdf417Cluster6Codeword, datamatrix, datamatrixFromCorners) are not part of these files. Each
+// member here is a plain stand-in that lets the calling code run: it finds nothing, changes nothing
+// and reports no match.
 internal unsafe partial class Module1
 {
     // Scans one row for linear barcodes: nothing found.
@@ -33,9 +34,9 @@ internal unsafe partial class Module1
     internal static int bmb(void* hBarcode) => 0;
 
     // PDF417 codeword values of clusters 0 and 6: no codeword.
-    internal static int bej(int* s) => -1;
+    internal static int Pdf417Cluster0Codeword(int* s) => -1;
 
-    internal static int bel(int* s) => -1;
+    internal static int Pdf417Cluster6Codeword(int* s) => -1;
 
     // DataMatrix candidate found on a row, and a DataMatrix read from its four corners: nothing read.
     internal static void datamatrix(void* hBarcode, uint iRow, int position, int width, int count, int index)

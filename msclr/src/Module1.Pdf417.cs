@@ -648,13 +648,13 @@ internal partial class Module1
 		switch (K)
 		{
 		case 0:
-			result = Module1.bej(s);
+			result = Module1.Pdf417Cluster0Codeword(s);
 			break;
 		case 3:
-			result = Module1.bek(s);
+			result = Module1.Pdf417Cluster3Codeword(s);
 			break;
 		case 6:
-			result = Module1.bel(s);
+			result = Module1.Pdf417Cluster6Codeword(s);
 			break;
 		// Only cluster numbers 0, 3 and 6 exist. Anything else gives -1.
 		default:

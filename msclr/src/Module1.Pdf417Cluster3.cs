@@ -1,6 +1,6 @@
 internal unsafe partial class Module1
 {
-    internal static int bek(int* s)
+    internal static int Pdf417Cluster3Codeword(int* s)
     {
         // The nested tests never use else. When a deeper test fails, control drops to the next
         // sibling, which compares the same width with another value and so fails as well, until
