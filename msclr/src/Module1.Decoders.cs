@@ -1,18 +1,18 @@
-// Stand-in: the engine's decoders (bbh, bcd, bae, azo, azp, bgg, bhc, bmb, Pdf417Cluster0Codeword,
-// Pdf417Cluster6Codeword, datamatrix, datamatrixFromCorners) are not part of these files. Each
-// member here is a plain stand-in that lets the calling code run: it finds nothing, changes nothing
-// and reports no match.
+// Stand-in: the engine's decoders (ScanRow, bcd, DecodeCode25, azo, azp, ScanBarcodeEdge,
+// HasPatternAt, bmb, Pdf417Cluster0Codeword, Pdf417Cluster6Codeword, datamatrix,
+// datamatrixFromCorners) are not part of these files. Each member here is a plain stand-in that
+// lets the calling code run: it finds nothing, changes nothing and reports no match.
 internal unsafe partial class Module1
 {
     // Scans one row for linear barcodes: nothing found.
-    internal static int bbh(void* hBarcode, int nRow, ushort* scan_direction) => 0;
+    internal static int ScanRow(void* hBarcode, int nRow, ushort* scan_direction) => 0;
 
     // Picks the best of the read results: none picked.
     internal static int bcd(void* hBarcode, int pass) => 0;
 
     // Code 2 of 5 read from the runs at index: no barcode.
-    internal static int bae(void* hBarcode, uint iRow, uint iPos, ushort* runs, uint index, uint length,
-        uint quiet_size, ushort interleaved, int bar_count) => 0;
+    internal static int DecodeCode25(void* hBarcode, uint iRow, uint iPos, ushort* runs, uint index,
+        uint length, uint quiet_size, ushort interleaved, int bar_count) => 0;
 
     // UPC/EAN character from the runs at index, on odd and on even rows: no character.
     internal static int azo(void* hBarcode, ushort* runs, uint iRow, uint index, float iModuleSize, uint length,
@@ -22,13 +22,13 @@ internal unsafe partial class Module1
         int* upc_table, int* even_ch, int* odd_ch) => -1;
 
     // Follows a PDF417 column up or down from row: no line found.
-    internal static void bgg(void* hBarcode, uint iPos, ushort* runs, uint row, int target_width, int tolerance,
-        int dir, int nModules, int* width, int* count, int max_run, int* line)
+    internal static void ScanBarcodeEdge(void* hBarcode, uint iPos, ushort* runs, uint row, int target_width,
+        int tolerance, int dir, int nModules, int* width, int* count, int max_run, int* line)
     {
     }
 
     // DataMatrix finder pattern at (iPos, row): none.
-    internal static int bhc(void* hBarcode, tagDataMatrixBarcode* dmbar, int iPos, int row) => 0;
+    internal static int HasPatternAt(void* hBarcode, tagDataMatrixBarcode* dmbar, int iPos, int row) => 0;
 
     // Merges the next stored QR Code symbols: nothing left to merge.
     internal static int bmb(void* hBarcode) => 0;

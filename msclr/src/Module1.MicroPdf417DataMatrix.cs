@@ -682,9 +682,9 @@ internal unsafe static void ScanBarcodeEdges(void* hBarcode, uint iPos, ushort* 
 {
 // Scans row downward into bottomLine and row+1 upward into topLine, sharing the same width and
 // count buffers.
-bgg(hBarcode, iPos, runs, row, target_width, tolerance, -1, nModules, width, count,
+ScanBarcodeEdge(hBarcode, iPos, runs, row, target_width, tolerance, -1, nModules, width, count,
 		max_run, bottomLine);
-bgg(hBarcode, iPos, runs, row + 1, target_width, tolerance, 1, nModules, width, count,
+ScanBarcodeEdge(hBarcode, iPos, runs, row + 1, target_width, tolerance, 1, nModules, width, count,
 		max_run, topLine);
 }
 
@@ -1002,7 +1002,7 @@ ixs = (int)(4);
 iFound = (int)(0);
 for (k=((ixs-4));k<(ixs);k++)
 {
-if ((bhc(hBarcode, dmbar, iPos, (int)(iRow) - k)) != 0)
+if ((HasPatternAt(hBarcode, dmbar, iPos, (int)(iRow) - k)) != 0)
 {
 {
 iFound = (int)(1);
@@ -1014,7 +1014,7 @@ break;
 done = (int)(0);
 for (k=((ixs-4));k<(ixs);k++)
 {
-if ((bhc(hBarcode, dmbar, iPos, (int)(iRow) + k)) != 0)
+if ((HasPatternAt(hBarcode, dmbar, iPos, (int)(iRow) + k)) != 0)
 {
 {
 done = (int)(1);

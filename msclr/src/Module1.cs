@@ -314,7 +314,7 @@ internal partial class Module1
 
     internal static unsafe int _code25_check_for_barcode(void* hBarcode, uint iRow, uint iPos, ushort* runs, uint index, uint length, uint quiet_size, ushort interleaved, int bar_count)
     {
-        if ((bae(hBarcode, iRow, iPos, runs, index, length, quiet_size, interleaved, bar_count) == 0))
+        if ((DecodeCode25(hBarcode, iRow, iPos, runs, index, length, quiet_size, interleaved, bar_count) == 0))
         {
             return 0;
         }
@@ -777,7 +777,7 @@ internal partial class Module1
         int result;
 
         state[3058892] = 0;
-        result = bbh(hBarcode, nRow, scan_direction);
+        result = ScanRow(hBarcode, nRow, scan_direction);
 
         if (state[3058892] != 0)
         {
