@@ -613,21 +613,21 @@ unsafe partial class Module1
     }
 
     // copy the backup data in barInfo to the current data
-    internal static unsafe void SaveLinearSearch(taglinearSearch* barInfo)
+    internal static unsafe void RestoreLinearSearch(taglinearSearch* barInfo)
     {
         barInfo->data_char = barInfo->data_char_bkup;
         barInfo->data_index = barInfo->data_index_bkup;
         barInfo->allocate_data_char_from_heap = (sbyte)barInfo->allocate_data_char_from_heap_bkup;
     }
     // save barSymbol in barInfo to barInfo_bkup
-    internal static unsafe void RestoreLinearSearch(taglinearSearch* barInfo)
+    internal static unsafe void SaveLinearSearch(taglinearSearch* barInfo)
     {
         barInfo->data_index_bkup = barInfo->data_index;
         barInfo->data_char_bkup = barInfo->data_char;
         barInfo->allocate_data_char_from_heap_bkup = (sbyte)barInfo->allocate_data_char_from_heap;
     }
     // cleanup the barInfo
-    internal static unsafe void ReleaseSavedBuffer(taglinearSearch* barInfo)
+    internal static unsafe void ReleaseCurrentBuffer(taglinearSearch* barInfo)
     {
         if (barInfo->allocate_data_char_from_heap != 0)
         {
