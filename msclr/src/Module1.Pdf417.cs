@@ -193,7 +193,6 @@ internal partial class Module1
 
 	internal unsafe static ushort _STAssessPhotoMetric(void* hBarcode, tagBITMAP* pBitmap, ushort bOneIsBlack)
 	{
-		tagST_BARCODE_STATE* ptr = (tagST_BARCODE_STATE*)hBarcode;
 		ushort result;
 		// Only 1-bit images are judged. Deeper images keep the caller's setting.
 		if (pBitmap->bmBitsPixel > 1)

@@ -140,10 +140,6 @@ internal partial class Module1
         int i;
         int sum = 0;
 
-        tagST_BARCODE_STATE* tmpBarcodeState;
-
-        tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
-
         for (i = 0; i < 8; i = i + 1)
         {
             if ((parity[i] != 101))  // '\u0065'
@@ -243,8 +239,6 @@ internal partial class Module1
         float tmp2, tmp;
         ushort get_ch;
         int j;
-
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
         for (i = 0; i < table_size; i = (ushort)(i + 1))
         {
@@ -411,9 +405,6 @@ internal partial class Module1
         int total = 0;
         int nextSum = 0;
         int average;
-        tagST_BARCODE_STATE* tmpBarcodeState;
-
-        tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
         end = start_index + (uint)(count * 10);
         if (end >= length)
@@ -471,8 +462,6 @@ internal partial class Module1
         int result = 0;
         float tolerance;
         int i, weight;
-
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
         tolerance = (float)((double)iModuleSize * (double)ModuleTolerance);
         tolerance = (float)(tolerance + 1.0);
@@ -1058,8 +1047,6 @@ internal partial class Module1
     internal unsafe static int _st_regex_match(void* hBarcode, sbyte* barcode, sbyte* pattern)
     {
         int ret = 0;
-
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
         ret = regex_check(pattern, barcode);
 
