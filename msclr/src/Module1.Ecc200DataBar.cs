@@ -116,26 +116,22 @@ internal partial class Module1
             // chosen by ncol modulo 4 and 8. Each one takes the next codeword number.
             if(row == nrow && col == 0)
             {
-                int cha = chr;
-                PlaceCorner1(array, nrow, ncol, cha);
+                PlaceCorner1(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow - 2 && col == 0 && ncol % 4 != 0)
             {
-                int cha = chr;
-                PlaceCorner2(array, nrow, ncol, cha);
+                PlaceCorner2(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow - 2 && col == 0 && ncol % 8 == 4)
             {
-                int cha = chr;
-                PlaceCorner3(array, nrow, ncol, cha);
+                PlaceCorner3(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow + 4 && col == 2 && ncol % 8 == 0)
             {
-                int cha = chr;
-                PlaceCorner4(array, nrow, ncol, cha);
+                PlaceCorner4(array, nrow, ncol, chr);
                 chr ++;
             }
             // Sweeps up-right, then down-left, placing a codeword only where its anchor module is
@@ -144,8 +140,7 @@ internal partial class Module1
             {
                 if(row < nrow && col >= 0 && array[row * ncol + col] == 0)
                 {
-                    int cha = chr;
-                    PlaceUtah(array, nrow, ncol, row, col, cha);
+                    PlaceUtah(array, nrow, ncol, row, col, chr);
                     chr ++;
                 }
                 row -= 2;
@@ -157,8 +152,7 @@ internal partial class Module1
             {
                 if(row >= 0 && col < ncol && array[row * ncol + col] == 0)
                 {
-                    int cha = chr;
-                    PlaceUtah(array, nrow, ncol, row, col, cha);
+                    PlaceUtah(array, nrow, ncol, row, col, chr);
                     chr ++;
                 }
                 row += 2;

@@ -222,8 +222,7 @@ unsafe partial class Module1
             }
         }
 
-        int n = 0 /*SS_NO_ERROR*/;
-        return n;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int DecodeEciSegment(void* hBarcode, tabqrCode* qr)
@@ -250,8 +249,7 @@ unsafe partial class Module1
             q = i;
         } 
         qr->extendedECI = q;
-        int n1 = 0 /*SS_NO_ERROR*/;
-        return n1;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int DecodeDataStream(void* hBarcode, tabqrCode* qr)
@@ -340,8 +338,7 @@ unsafe partial class Module1
             }
         }
 
-        int n5 = 0 /*SS_NO_ERROR*/;
-        return n5;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int FindRunLength(void* hBarcode, tabqrCode* qr, int x, int y, int dx, int dy, int* d)
@@ -449,8 +446,7 @@ unsafe partial class Module1
             }
         }
 
-        int n1 = 1 /*TRUE*/;
-        return n1;
+        return 1 /*TRUE*/;
     }
 
     internal static unsafe void ResetDecodeState(void* hBarcode, tabqrCode* qr)
@@ -731,12 +727,9 @@ unsafe partial class Module1
     }
     internal static unsafe sbyte* ReleaseOwnership(UniquePtr* thisRef)
     {
-        sbyte* _Res;
         sbyte* _Ptr = thisRef->_Ptr;
         thisRef->_Ptr = null;
-
-        _Res = _Ptr;
-        return _Res;
+        return _Ptr;
     }
 
 }

@@ -1046,11 +1046,7 @@ internal partial class Module1
 
     internal unsafe static int _st_regex_match(void* hBarcode, sbyte* barcode, sbyte* pattern)
     {
-        int ret = 0;
-
-        ret = regex_check(pattern, barcode);
-
-        return ret;
+        return regex_check(pattern, barcode);
     }
 
     internal unsafe static int _st_add_bar_code(void* hBarcode, sbyte* barcode, sbyte* type, uint nRow, uint nStart, uint nEnd)
