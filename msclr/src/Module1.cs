@@ -636,9 +636,9 @@ internal partial class Module1
 
         tmpprops = tmpBarcodeState->properties;
 
-        while (*(tagST_PROPERTIES**)((byte*)tmpprops + 432) != null)
+        while (*(tagST_PROPERTIES**)((byte*)tmpprops + PropertiesNextOffset) != null)
         {
-            tmpprops2 = *(tagST_PROPERTIES**)((byte*)tmpprops + 432);
+            tmpprops2 = *(tagST_PROPERTIES**)((byte*)tmpprops + PropertiesNextOffset);
             free(tmpprops);
             tmpprops = tmpprops2;
         }
@@ -696,7 +696,7 @@ internal partial class Module1
 
     internal unsafe static void _STFreeBitmap(void* hBarcode, tagBITMAP* pBitmap)
     {
-        free(*(void**)((byte*)pBitmap + 20));
+        free(*(void**)((byte*)pBitmap + BitmapBitsOffset));
     }
 
     internal static unsafe int STReadBarCodeFromTiff(void* hBarcode, sbyte* @file, sbyte*** bar_codes, sbyte*** bar_codes_type)
@@ -950,21 +950,21 @@ internal partial class Module1
 
         if (direction == 10)
         {
-            _st_noise_reduction(hBarcode, *(byte**)(bitmap + 20), (uint)(*(int*)(bitmap + 12) * 8), (uint)(*(int*)(bitmap + 8)));
+            _st_noise_reduction(hBarcode, *(byte**)(bitmap + BitmapBitsOffset), (uint)(*(int*)(bitmap + BitmapWidthBytesOffset) * 8), (uint)(*(int*)(bitmap + 8)));
         }
         else
         {
-            rotated = _st_rotate_image(hBarcode, *(byte**)(bitmap + 20), *(int*)(bitmap + 12) * 8, *(int*)(bitmap + 8), 1);
+            rotated = _st_rotate_image(hBarcode, *(byte**)(bitmap + BitmapBitsOffset), *(int*)(bitmap + BitmapWidthBytesOffset) * 8, *(int*)(bitmap + 8), 1);
             height = (uint)(*(int*)(bitmap + 8));
-            width = (uint)(*(int*)(bitmap + 12) * 8);
+            width = (uint)(*(int*)(bitmap + BitmapWidthBytesOffset) * 8);
             _st_noise_reduction(hBarcode, rotated, height, width);
 
             if (state[1426772] != 0)
             {
-                free(*(void**)(bitmap + 20));
+                free(*(void**)(bitmap + BitmapBitsOffset));
             }
 
-            *(byte**)(bitmap + 20) = _st_rotate_image(hBarcode, rotated, (int)height, (int)width, 0);
+            *(byte**)(bitmap + BitmapBitsOffset) = _st_rotate_image(hBarcode, rotated, (int)height, (int)width, 0);
             state[1426772] = 1;
             free(rotated);
         }
@@ -977,7 +977,7 @@ internal partial class Module1
 
         for (i = start; i <= end; i = i + 1)
         {
-            byte* result = state + 9064 + i * 324;
+            byte* result = state + ResultSlots + i * ResultSlotSize;
 
             if (*(void**)result != null)
             {
@@ -1004,7 +1004,7 @@ internal partial class Module1
                 *(void**)(result + 2 * sizeof(void*)) = null;
             }
 
-            *(int*)(result + 308) = 0;
+            *(int*)(result + ResultHits) = 0;
         }
     }
 
@@ -1013,7 +1013,7 @@ internal partial class Module1
         byte* state = (byte*)hBarcode;
 
         _st_freeTmpResults(hBarcode, 0, 2047);
-        *(int*)(state + 860) = 0;
+        *(int*)(state + ResultCount) = 0;
         *(int*)(state + 864) = 0;
         *(int*)(state + 672624) = 0;
         *(int*)(state + 1426736) = 0;
