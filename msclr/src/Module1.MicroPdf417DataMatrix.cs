@@ -956,7 +956,7 @@ internal unsafe static void UnpackSixBitGroups(void* hBarcode, tagDataMatrixBarc
 *(c+3) = (int)((*(data+2)) & (0x3f));
 }
 
-internal static int ComputeRandomizedCodeword(int val, int pos)
+internal static int UnrandomizeCodeword(int val, int pos)
 {
 int ret;
 int mask;

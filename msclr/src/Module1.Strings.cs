@@ -171,7 +171,7 @@ internal partial class Module1
         val[i - start] = 0;
     }
 
-    internal static unsafe int CloneBarcodeState(void* hBarcode)
+    internal static unsafe int CloneProperties(void* hBarcode)
     {
         tagST_BARCODE_STATE* state = (tagST_BARCODE_STATE*)hBarcode;
         byte* current = (byte*)*(int*)state;

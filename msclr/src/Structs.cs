@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 // The session state. The code reaches most of it by byte offset (an int at 8, the result slots
 // from 860 to 672616, the DataMatrix list at 3058860, the clock at 3058868 and so on), so a
 // session takes SessionSize bytes; this struct names the fields the code names, between 16 and
-// 860, with properties at offset 0, where CloneBarcodeState looks.
+// 860, with properties at offset 0, where CloneProperties looks.
 [StructLayout(LayoutKind.Explicit)]
 internal unsafe struct tagST_BARCODE_STATE
 {
