@@ -819,9 +819,9 @@ return (count);
 
 internal unsafe static int IsValidCornerAngle(void* hBarcode, tagDataMatrixBarcode* dmbar)
 {
-int d1egree;
-int d2egree;
-double d3egree;
+int side1;
+int side2;
+double cosine;
 int p12;
 int p23;
 int p34;
@@ -845,31 +845,31 @@ if ((p34) < (400))
 {
 return (0);
 }
-d1egree = (int)(sqrt((double)(p12)));
-d2egree = (int)(sqrt((double)(p23)));
-if (((d1egree) == (0)) || ((d2egree) == (0)))
+side1 = (int)(sqrt((double)(p12)));
+side2 = (int)(sqrt((double)(p23)));
+if (((side1) == (0)) || ((side2) == (0)))
 {
 return (0);
 }
 // Rejects the shape only when the two sides fit none of the ratios 1:1, 1:2, 1:3 or 1:4 within a
 // third of side one, so rectangular symbols pass.
-if (((abs((d1egree) - (d2egree))) > (d1egree / 3)) &&
-			((abs((2 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((abs((3 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((abs((4 * d2egree) - (d1egree))) > (d1egree / 3)))
+if (((abs((side1) - (side2))) > (side1 / 3)) &&
+			((abs((2 * side2) - (side1))) > (side1 / 3)) &&
+			((abs((3 * side2) - (side1))) > (side1 / 3)) &&
+			((abs((4 * side2) - (side1))) > (side1 / 3)))
 {
 return (0);
 }
 // Law of cosines for the angle at corner 2. A value outside [-1,1] comes from inconsistent
 // corners, and only angles of about 45 to 135 degrees (0.78..2.36 rad) are kept.
-d3egree = (double)((p23) - (p34) + (p12)) /
-			(double)(2 * (d1egree) * (d2egree));
-if ((fabs((d3egree))) > (1.0))
+cosine = (double)((p23) - (p34) + (p12)) /
+			(double)(2 * (side1) * (side2));
+if ((fabs((cosine))) > (1.0))
 {
 return (0);
 }
 {
-double angle = acos((d3egree));
+double angle = acos((cosine));
 if ((angle) < (0.78))
 {
 return (0);
