@@ -265,7 +265,7 @@ internal partial class Module1
 				Module1.free(pColumnData[i].data);
 			}
 		}
-		Module1.free((void*)pColumnData);
+		Module1.free(pColumnData);
 	}
 
 	internal unsafe static int AddClusterEntry(void* hBarcode, tagpdf417Barcode* pdf, tagpdf417Column* pColumnData, int nColumn, int value, int K, int row, int pos)
@@ -351,7 +351,7 @@ internal partial class Module1
 		{
 			// Changes are written to a copy, so a codeword cleared in this pass does not cause its
 			// neighbours to be cleared in the same pass.
-			Module1.memcpy((void*)ptr, (void*)data, (uint)(pdf->width * 4 * pdf->col_count));
+			Module1.memcpy(ptr, data, (uint)(pdf->width * 4 * pdf->col_count));
 			for (int i = 0; i < count; i++)
 			{
 				// A codeword read only once that sits directly above or below an unknown one,
@@ -361,7 +361,7 @@ internal partial class Module1
 					ptr[i] = -1;
 				}
 			}
-			Module1.memcpy((void*)data, (void*)ptr, (uint)(pdf->width * 4 * pdf->col_count));
+			Module1.memcpy(data, ptr, (uint)(pdf->width * 4 * pdf->col_count));
 			Module1.free(ptr);
 			// The passed-in unknown count is ignored and recounted from the smoothed data.
 			unknown_count = 0;

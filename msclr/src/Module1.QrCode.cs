@@ -157,7 +157,7 @@ unsafe partial class Module1
                 return -1;
             }
             _st_encode_add_utf8((byte*)&qr->outbuf[0], c);
-            qr->outbufLen = (int)(strlen((sbyte*)&qr->outbuf[0]));
+            qr->outbufLen = (int)(strlen(&qr->outbuf[0]));
             if (qr->outbufLen >= qr->outbufSize)
             {
                 return -1;
@@ -212,7 +212,7 @@ unsafe partial class Module1
             } 
             int s = convertShiftJISUnicode(a);
             _st_encode_add_utf8((byte*)&qr->outbuf[0], s);
-            qr->outbufLen = (int)(strlen((sbyte*)&qr->outbuf[0]));
+            qr->outbufLen = (int)(strlen(&qr->outbuf[0]));
             if (qr->outbufLen >= qr->outbufSize)
             {
                 return -1;
@@ -627,7 +627,7 @@ unsafe partial class Module1
     {
         if (barInfo->allocate_data_char_from_heap != 0)
         {
-            free((void*)barInfo->data_char);
+            free(barInfo->data_char);
         }
         barInfo->allocate_data_char_from_heap = 0;
     }
@@ -637,7 +637,7 @@ unsafe partial class Module1
     {
         if (barInfo->allocate_data_char_from_heap_bkup != 0)
         {
-            free((void*)barInfo->data_char_bkup);
+            free(barInfo->data_char_bkup);
         }
         barInfo->allocate_data_char_from_heap_bkup = 0;
     }
