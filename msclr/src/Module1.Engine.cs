@@ -4,10 +4,10 @@ using System.Text;
 
 internal unsafe partial class Module1
 {
-    // _st_module_bits: a run counts as one module within iModuleSize * auj + 1 pixels, and as a
-    // wide element when it is auk modules.
-    internal const float auj = 0.25f;
-    internal const float auk = 2.0f;
+    // _st_module_bits: a run counts as one module within iModuleSize * ModuleTolerance + 1
+    // pixels, and as a wide element when it is WideModuleRatio modules.
+    internal const float ModuleTolerance = 0.25f;
+    internal const float WideModuleRatio = 2.0f;
 
     // Result slots: 2048 of 324 bytes from offset 9064 of the state, their count at 860. A slot
     // holds the text, the type and the alternative characters (pointers, in this order), the
@@ -20,11 +20,9 @@ internal unsafe partial class Module1
     private const int ResultFlag = 40;
     private const int ResultHits = 308;
 
-    internal static int bnf(int v) => v < 0 ? -v : v;
+    internal static int abs(int v) => v < 0 ? -v : v;
 
     internal static int IsClose(float a, float b, float tolerance) => fabs(a - b) < tolerance ? 1 : 0;
-
-    internal static void bmy(void* p) => free(p);
 
     internal static void* myRealloc(void* p, uint oldSize, uint newSize)
     {
@@ -38,7 +36,7 @@ internal unsafe partial class Module1
     }
 
     // One pixel of the image: 1 for black, 0 for white or outside.
-    internal static int bjy(void* hBarcode, int x, int y)
+    internal static int GetPixel(void* hBarcode, int x, int y)
     {
         tagST_BARCODE_STATE* s = (tagST_BARCODE_STATE*)hBarcode;
         if (x < 0 || y < 0 || x >= s->m_iWidth || y >= s->m_iHeight)
@@ -172,7 +170,7 @@ internal unsafe partial class Module1
     }
 
     // Next bits (up to 31) of the QR data stream, first bit highest; -1 past the data.
-    internal static int ble(void* hBarcode, tabqrCode* qr, int n)
+    internal static int ReadBits(void* hBarcode, tabqrCode* qr, int n)
     {
         if (qr->bufferLen + n > qr->bufferSize * 8)
         {
@@ -198,9 +196,9 @@ internal unsafe partial class Module1
     }
 
     // Numeric segment: three digits in 10 bits, a last two in 7 or one in 4.
-    internal static int blh(void* hBarcode, tabqrCode* qr)
+    internal static int DecodeNumericSegment(void* hBarcode, tabqrCode* qr)
     {
-        int count = ble(hBarcode, qr, qr->version < 10 ? 10 : qr->version < 27 ? 12 : 14);
+        int count = ReadBits(hBarcode, qr, qr->version < 10 ? 10 : qr->version < 27 ? 12 : 14);
         if (count < 0)
         {
             return -1;
@@ -208,7 +206,7 @@ internal unsafe partial class Module1
         while (count > 0)
         {
             int digits = count >= 3 ? 3 : count;
-            int v = ble(hBarcode, qr, digits == 3 ? 10 : digits == 2 ? 7 : 4);
+            int v = ReadBits(hBarcode, qr, digits == 3 ? 10 : digits == 2 ? 7 : 4);
             if (v < 0 || v >= (digits == 3 ? 1000 : digits == 2 ? 100 : 10))
             {
                 return -1;
@@ -226,9 +224,9 @@ internal unsafe partial class Module1
     }
 
     // Alphanumeric segment: two characters in 11 bits (45 * first + second), a last one in 6.
-    internal static int bli(void* hBarcode, tabqrCode* qr)
+    internal static int DecodeAlphanumericSegment(void* hBarcode, tabqrCode* qr)
     {
-        int count = ble(hBarcode, qr, qr->version < 10 ? 9 : qr->version < 27 ? 11 : 13);
+        int count = ReadBits(hBarcode, qr, qr->version < 10 ? 9 : qr->version < 27 ? 11 : 13);
         if (count < 0)
         {
             return -1;
@@ -237,7 +235,7 @@ internal unsafe partial class Module1
         {
             if (count >= 2)
             {
-                int v = ble(hBarcode, qr, 11);
+                int v = ReadBits(hBarcode, qr, 11);
                 if (v < 0 || AddQrChar(qr, ToAlphanumericChar(v / 45)) < 0 || AddQrChar(qr, ToAlphanumericChar(v % 45)) < 0)
                 {
                     return -1;
@@ -246,7 +244,7 @@ internal unsafe partial class Module1
             }
             else
             {
-                if (AddQrChar(qr, ToAlphanumericChar(ble(hBarcode, qr, 6))) < 0)
+                if (AddQrChar(qr, ToAlphanumericChar(ReadBits(hBarcode, qr, 6))) < 0)
                 {
                     return -1;
                 }

@@ -140,10 +140,6 @@ internal partial class Module1
         int i;
         int sum = 0;
 
-        tagST_BARCODE_STATE* tmpBarcodeState;
-
-        tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
-
         for (i = 0; i < 8; i = i + 1)
         {
             if ((parity[i] != 101))  // '\u0065'
@@ -244,8 +240,6 @@ internal partial class Module1
         ushort get_ch;
         int j;
 
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
-
         for (i = 0; i < table_size; i = (ushort)(i + 1))
         {
             get_ch = 1;
@@ -314,7 +308,7 @@ internal partial class Module1
 
     internal static unsafe int _code25_check_for_barcode(void* hBarcode, uint iRow, uint iPos, ushort* runs, uint index, uint length, uint quiet_size, ushort interleaved, int bar_count)
     {
-        if ((bae(hBarcode, iRow, iPos, runs, index, length, quiet_size, interleaved, bar_count) == 0))
+        if ((DecodeCode25(hBarcode, iRow, iPos, runs, index, length, quiet_size, interleaved, bar_count) == 0))
         {
             return 0;
         }
@@ -411,9 +405,6 @@ internal partial class Module1
         int total = 0;
         int nextSum = 0;
         int average;
-        tagST_BARCODE_STATE* tmpBarcodeState;
-
-        tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
 
         end = start_index + (uint)(count * 10);
         if (end >= length)
@@ -442,7 +433,7 @@ internal partial class Module1
         }
 
         average = total / count;
-        if ((bnf(nextSum - average) > average / 6))
+        if ((abs(nextSum - average) > average / 6))
         {
             return -1;
         }
@@ -472,9 +463,7 @@ internal partial class Module1
         float tolerance;
         int i, weight;
 
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
-
-        tolerance = (float)((double)iModuleSize * (double)auj);
+        tolerance = (float)((double)iModuleSize * (double)ModuleTolerance);
         tolerance = (float)(tolerance + 1.0);
 
         weight = 64;
@@ -487,7 +476,7 @@ internal partial class Module1
                 return -1;
             }
 
-            if (IsClose((float)((double)(float)runs[(int)index + i] / (double)auk), iModuleSize, tolerance) != 0)
+            if (IsClose((float)((double)(float)runs[(int)index + i] / (double)WideModuleRatio), iModuleSize, tolerance) != 0)
             {
                 result = result + weight;
             }
@@ -647,9 +636,9 @@ internal partial class Module1
 
         tmpprops = tmpBarcodeState->properties;
 
-        while (*(tagST_PROPERTIES**)((byte*)tmpprops + 432) != null)
+        while (*(tagST_PROPERTIES**)((byte*)tmpprops + PropertiesNextOffset) != null)
         {
-            tmpprops2 = *(tagST_PROPERTIES**)((byte*)tmpprops + 432);
+            tmpprops2 = *(tagST_PROPERTIES**)((byte*)tmpprops + PropertiesNextOffset);
             free(tmpprops);
             tmpprops = tmpprops2;
         }
@@ -707,7 +696,7 @@ internal partial class Module1
 
     internal unsafe static void _STFreeBitmap(void* hBarcode, tagBITMAP* pBitmap)
     {
-        free(*(void**)((byte*)pBitmap + 20));
+        free(*(void**)((byte*)pBitmap + BitmapBitsOffset));
     }
 
     internal static unsafe int STReadBarCodeFromTiff(void* hBarcode, sbyte* @file, sbyte*** bar_codes, sbyte*** bar_codes_type)
@@ -777,7 +766,7 @@ internal partial class Module1
         int result;
 
         state[3058892] = 0;
-        result = bbh(hBarcode, nRow, scan_direction);
+        result = ScanRow(hBarcode, nRow, scan_direction);
 
         if (state[3058892] != 0)
         {
@@ -833,7 +822,7 @@ internal partial class Module1
                     break;
                 }
 
-                if (bnf(runs[j + i] - width) > tolerance)
+                if (abs(runs[j + i] - width) > tolerance)
                 {
                     break;
                 }
@@ -902,7 +891,7 @@ internal partial class Module1
         }
 
         int* area = (int*)t;
-        return bnf(area[4] - area[5]) * bnf(area[0] - area[1]);
+        return abs(area[4] - area[5]) * abs(area[0] - area[1]);
     }
 
     internal static unsafe void _st_datamatrix_process(void* hBarcode)
@@ -961,21 +950,21 @@ internal partial class Module1
 
         if (direction == 10)
         {
-            _st_noise_reduction(hBarcode, *(byte**)(bitmap + 20), (uint)(*(int*)(bitmap + 12) * 8), (uint)(*(int*)(bitmap + 8)));
+            _st_noise_reduction(hBarcode, *(byte**)(bitmap + BitmapBitsOffset), (uint)(*(int*)(bitmap + BitmapWidthBytesOffset) * 8), (uint)(*(int*)(bitmap + 8)));
         }
         else
         {
-            rotated = _st_rotate_image(hBarcode, *(byte**)(bitmap + 20), *(int*)(bitmap + 12) * 8, *(int*)(bitmap + 8), 1);
+            rotated = _st_rotate_image(hBarcode, *(byte**)(bitmap + BitmapBitsOffset), *(int*)(bitmap + BitmapWidthBytesOffset) * 8, *(int*)(bitmap + 8), 1);
             height = (uint)(*(int*)(bitmap + 8));
-            width = (uint)(*(int*)(bitmap + 12) * 8);
+            width = (uint)(*(int*)(bitmap + BitmapWidthBytesOffset) * 8);
             _st_noise_reduction(hBarcode, rotated, height, width);
 
             if (state[1426772] != 0)
             {
-                free(*(void**)(bitmap + 20));
+                free(*(void**)(bitmap + BitmapBitsOffset));
             }
 
-            *(byte**)(bitmap + 20) = _st_rotate_image(hBarcode, rotated, (int)height, (int)width, 0);
+            *(byte**)(bitmap + BitmapBitsOffset) = _st_rotate_image(hBarcode, rotated, (int)height, (int)width, 0);
             state[1426772] = 1;
             free(rotated);
         }
@@ -988,7 +977,7 @@ internal partial class Module1
 
         for (i = start; i <= end; i = i + 1)
         {
-            byte* result = state + 9064 + i * 324;
+            byte* result = state + ResultSlots + i * ResultSlotSize;
 
             if (*(void**)result != null)
             {
@@ -1015,7 +1004,7 @@ internal partial class Module1
                 *(void**)(result + 2 * sizeof(void*)) = null;
             }
 
-            *(int*)(result + 308) = 0;
+            *(int*)(result + ResultHits) = 0;
         }
     }
 
@@ -1024,7 +1013,7 @@ internal partial class Module1
         byte* state = (byte*)hBarcode;
 
         _st_freeTmpResults(hBarcode, 0, 2047);
-        *(int*)(state + 860) = 0;
+        *(int*)(state + ResultCount) = 0;
         *(int*)(state + 864) = 0;
         *(int*)(state + 672624) = 0;
         *(int*)(state + 1426736) = 0;
@@ -1057,13 +1046,7 @@ internal partial class Module1
 
     internal unsafe static int _st_regex_match(void* hBarcode, sbyte* barcode, sbyte* pattern)
     {
-        int ret = 0;
-
-        tagST_BARCODE_STATE* tmpBarcodeState = (tagST_BARCODE_STATE*)hBarcode;
-
-        ret = regex_check(pattern, barcode);
-
-        return ret;
+        return regex_check(pattern, barcode);
     }
 
     internal unsafe static int _st_add_bar_code(void* hBarcode, sbyte* barcode, sbyte* type, uint nRow, uint nStart, uint nEnd)

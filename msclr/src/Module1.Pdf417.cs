@@ -100,7 +100,7 @@ internal partial class Module1
 			}
 			else
 			{
-				int num3 = Module1.bnf(num2 * num);
+				int num3 = Module1.abs(num2 * num);
 				int num5 = (pRect1->right - pRect1->left) * (pRect1->bottom - pRect1->top);
 				int num6 = (pRect2->right - pRect2->left) * (pRect2->bottom - pRect2->top);
 				// A zero-area rectangle would divide by zero, so both percentages are reported as
@@ -193,7 +193,6 @@ internal partial class Module1
 
 	internal unsafe static ushort _STAssessPhotoMetric(void* hBarcode, tagBITMAP* pBitmap, ushort bOneIsBlack)
 	{
-		tagST_BARCODE_STATE* ptr = (tagST_BARCODE_STATE*)hBarcode;
 		ushort result;
 		// Only 1-bit images are judged. Deeper images keep the caller's setting.
 		if (pBitmap->bmBitsPixel > 1)
@@ -266,7 +265,7 @@ internal partial class Module1
 				Module1.free(pColumnData[i].data);
 			}
 		}
-		Module1.free((void*)pColumnData);
+		Module1.free(pColumnData);
 	}
 
 	internal unsafe static int AddClusterEntry(void* hBarcode, tagpdf417Barcode* pdf, tagpdf417Column* pColumnData, int nColumn, int value, int K, int row, int pos)
@@ -352,7 +351,7 @@ internal partial class Module1
 		{
 			// Changes are written to a copy, so a codeword cleared in this pass does not cause its
 			// neighbours to be cleared in the same pass.
-			Module1.memcpy((void*)ptr, (void*)data, (uint)(pdf->width * 4 * pdf->col_count));
+			Module1.memcpy(ptr, data, (uint)(pdf->width * 4 * pdf->col_count));
 			for (int i = 0; i < count; i++)
 			{
 				// A codeword read only once that sits directly above or below an unknown one,
@@ -362,7 +361,7 @@ internal partial class Module1
 					ptr[i] = -1;
 				}
 			}
-			Module1.memcpy((void*)data, (void*)ptr, (uint)(pdf->width * 4 * pdf->col_count));
+			Module1.memcpy(data, ptr, (uint)(pdf->width * 4 * pdf->col_count));
 			Module1.free(ptr);
 			// The passed-in unknown count is ignored and recounted from the smoothed data.
 			unknown_count = 0;
@@ -648,13 +647,13 @@ internal partial class Module1
 		switch (K)
 		{
 		case 0:
-			result = Module1.bej(s);
+			result = Module1.Pdf417Cluster0Codeword(s);
 			break;
 		case 3:
-			result = Module1.bek(s);
+			result = Module1.Pdf417Cluster3Codeword(s);
 			break;
 		case 6:
-			result = Module1.bel(s);
+			result = Module1.Pdf417Cluster6Codeword(s);
 			break;
 		// Only cluster numbers 0, 3 and 6 exist. Anything else gives -1.
 		default:

@@ -147,17 +147,17 @@ unsafe partial class Module1
         {
             bitLength = 16;
         } 
-        int count = ble(hBarcode, qr, bitLength);
+        int count = ReadBits(hBarcode, qr, bitLength);
         int i = 0;
         while (i < count)
         {
-            int c = ble(hBarcode, qr, 8);
+            int c = ReadBits(hBarcode, qr, 8);
             if (c < 0)
             {
                 return -1;
             }
             _st_encode_add_utf8((byte*)&qr->outbuf[0], c);
-            qr->outbufLen = (int)(strlen((sbyte*)&qr->outbuf[0]));
+            qr->outbufLen = (int)(strlen(&qr->outbuf[0]));
             if (qr->outbufLen >= qr->outbufSize)
             {
                 return -1;
@@ -190,11 +190,11 @@ unsafe partial class Module1
                 bitLength = 12;
             }
         } 
-        int c = ble(hBarcode, qr, bitLength);
+        int c = ReadBits(hBarcode, qr, bitLength);
         i = 0;
         while (i < c)
         {
-            int d = ble(hBarcode, qr, 13);
+            int d = ReadBits(hBarcode, qr, 13);
             if (d < 0)
             {
                 return -1;
@@ -212,7 +212,7 @@ unsafe partial class Module1
             } 
             int s = convertShiftJISUnicode(a);
             _st_encode_add_utf8((byte*)&qr->outbuf[0], s);
-            qr->outbufLen = (int)(strlen((sbyte*)&qr->outbuf[0]));
+            qr->outbufLen = (int)(strlen(&qr->outbuf[0]));
             if (qr->outbufLen >= qr->outbufSize)
             {
                 return -1;
@@ -222,20 +222,19 @@ unsafe partial class Module1
             }
         }
 
-        int n = 0 /*SS_NO_ERROR*/;
-        return n;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int DecodeEciSegment(void* hBarcode, tabqrCode* qr)
     {
-        int i = ble(hBarcode, qr, 8);
+        int i = ReadBits(hBarcode, qr, 8);
         int q;
         if ((i & 128) != 0)
         {
-            int r = ble(hBarcode, qr, 8);
+            int r = ReadBits(hBarcode, qr, 8);
             if ((i & 64) != 0)
             {
-                int n = ble(hBarcode, qr, 8);
+                int n = ReadBits(hBarcode, qr, 8);
                 i &= 63;
                 q = (i << 16) + (r << 8) + n;
             }
@@ -250,8 +249,7 @@ unsafe partial class Module1
             q = i;
         } 
         qr->extendedECI = q;
-        int n1 = 0 /*SS_NO_ERROR*/;
-        return n1;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int DecodeDataStream(void* hBarcode, tabqrCode* qr)
@@ -266,7 +264,7 @@ unsafe partial class Module1
         qr->outbufSize = 4086 /*ST_MAX_INPUT*/;
         while (true)
         {
-            int mode = ble(hBarcode, qr, 4);
+            int mode = ReadBits(hBarcode, qr, 4);
             if (mode <= 0)
             {
                 break;
@@ -282,7 +280,7 @@ unsafe partial class Module1
             {
                 if (mode == 1)
                 {
-                    if (blh(hBarcode, qr) < 0)
+                    if (DecodeNumericSegment(hBarcode, qr) < 0)
                     {
                         return -1 /*SS_ERROR*/;
                     }
@@ -291,7 +289,7 @@ unsafe partial class Module1
                 {
                     if (mode == 2)
                     {
-                        if (bli(hBarcode, qr) < 0)
+                        if (DecodeAlphanumericSegment(hBarcode, qr) < 0)
                         {
                             return -1 /*SS_ERROR*/;
                         }
@@ -300,9 +298,9 @@ unsafe partial class Module1
                     {
                         if (mode == 3)
                         {
-                            qr->Structured_Append_Index = ble(hBarcode, qr, 4);
-                            qr->Structured_Append_Count = ble(hBarcode, qr, 4) + 1;
-                            qr->Structured_Append_Parity = ble(hBarcode, qr, 8);
+                            qr->Structured_Append_Index = ReadBits(hBarcode, qr, 4);
+                            qr->Structured_Append_Count = ReadBits(hBarcode, qr, 4) + 1;
+                            qr->Structured_Append_Parity = ReadBits(hBarcode, qr, 8);
                         }
                         else
                         {
@@ -340,8 +338,7 @@ unsafe partial class Module1
             }
         }
 
-        int n5 = 0 /*SS_NO_ERROR*/;
-        return n5;
+        return 0 /*SS_NO_ERROR*/;
     }
 
     internal static unsafe int FindRunLength(void* hBarcode, tabqrCode* qr, int x, int y, int dx, int dy, int* d)
@@ -361,7 +358,7 @@ unsafe partial class Module1
         int i = 0;
         while (i < st)
         {
-            if (bjy(hBarcode, x + (i * dx), y + (i * dy)) == 0)
+            if (GetPixel(hBarcode, x + (i * dx), y + (i * dy)) == 0)
             {
                 break;
             }
@@ -381,7 +378,7 @@ unsafe partial class Module1
             int j = i;
             while (j < st)
             {
-                if (bjy(hBarcode, x + (j * dx), y + (j * dy)) != 0)
+                if (GetPixel(hBarcode, x + (j * dx), y + (j * dy)) != 0)
                 {
                     break;
                 }
@@ -414,8 +411,8 @@ unsafe partial class Module1
             i = -2;
             while (i < 3)
             {
-                int pixel = bjy(hBarcode, (int)(((float)x) + ((double)k) * (qr->cellWidth)), (int)(((float)y) + ((double)i) * (qr->cellHeight)));
-                if ((bnf(k) == 2) || (bnf(i) == 2))
+                int pixel = GetPixel(hBarcode, (int)(((float)x) + ((double)k) * (qr->cellWidth)), (int)(((float)y) + ((double)i) * (qr->cellHeight)));
+                if ((abs(k) == 2) || (abs(i) == 2))
                 {
                     if (pixel == 0)
                     {
@@ -424,7 +421,7 @@ unsafe partial class Module1
                 }
                 else
                 {
-                    if ((bnf(k) == 1) || (bnf(i) == 1))
+                    if ((abs(k) == 1) || (abs(i) == 1))
                     {
                         if (pixel != 0)
                         {
@@ -449,8 +446,7 @@ unsafe partial class Module1
             }
         }
 
-        int n1 = 1 /*TRUE*/;
-        return n1;
+        return 1 /*TRUE*/;
     }
 
     internal static unsafe void ResetDecodeState(void* hBarcode, tabqrCode* qr)
@@ -613,25 +609,25 @@ unsafe partial class Module1
     }
 
     // copy the backup data in barInfo to the current data
-    internal static unsafe void SaveLinearSearch(taglinearSearch* barInfo)
+    internal static unsafe void RestoreLinearSearch(taglinearSearch* barInfo)
     {
         barInfo->data_char = barInfo->data_char_bkup;
         barInfo->data_index = barInfo->data_index_bkup;
         barInfo->allocate_data_char_from_heap = (sbyte)barInfo->allocate_data_char_from_heap_bkup;
     }
     // save barSymbol in barInfo to barInfo_bkup
-    internal static unsafe void RestoreLinearSearch(taglinearSearch* barInfo)
+    internal static unsafe void SaveLinearSearch(taglinearSearch* barInfo)
     {
         barInfo->data_index_bkup = barInfo->data_index;
         barInfo->data_char_bkup = barInfo->data_char;
         barInfo->allocate_data_char_from_heap_bkup = (sbyte)barInfo->allocate_data_char_from_heap;
     }
     // cleanup the barInfo
-    internal static unsafe void ReleaseSavedBuffer(taglinearSearch* barInfo)
+    internal static unsafe void ReleaseCurrentBuffer(taglinearSearch* barInfo)
     {
         if (barInfo->allocate_data_char_from_heap != 0)
         {
-            free((void*)barInfo->data_char);
+            free(barInfo->data_char);
         }
         barInfo->allocate_data_char_from_heap = 0;
     }
@@ -641,7 +637,7 @@ unsafe partial class Module1
     {
         if (barInfo->allocate_data_char_from_heap_bkup != 0)
         {
-            free((void*)barInfo->data_char_bkup);
+            free(barInfo->data_char_bkup);
         }
         barInfo->allocate_data_char_from_heap_bkup = 0;
     }
@@ -731,12 +727,9 @@ unsafe partial class Module1
     }
     internal static unsafe sbyte* ReleaseOwnership(UniquePtr* thisRef)
     {
-        sbyte* _Res;
         sbyte* _Ptr = thisRef->_Ptr;
         thisRef->_Ptr = null;
-
-        _Res = _Ptr;
-        return _Res;
+        return _Ptr;
     }
 
 }

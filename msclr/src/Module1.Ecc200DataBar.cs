@@ -116,26 +116,22 @@ internal partial class Module1
             // chosen by ncol modulo 4 and 8. Each one takes the next codeword number.
             if(row == nrow && col == 0)
             {
-                int cha = chr;
-                PlaceCorner1(array, nrow, ncol, cha);
+                PlaceCorner1(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow - 2 && col == 0 && ncol % 4 != 0)
             {
-                int cha = chr;
-                PlaceCorner2(array, nrow, ncol, cha);
+                PlaceCorner2(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow - 2 && col == 0 && ncol % 8 == 4)
             {
-                int cha = chr;
-                PlaceCorner3(array, nrow, ncol, cha);
+                PlaceCorner3(array, nrow, ncol, chr);
                 chr ++;
             }
             if(row == nrow + 4 && col == 2 && ncol % 8 == 0)
             {
-                int cha = chr;
-                PlaceCorner4(array, nrow, ncol, cha);
+                PlaceCorner4(array, nrow, ncol, chr);
                 chr ++;
             }
             // Sweeps up-right, then down-left, placing a codeword only where its anchor module is
@@ -144,8 +140,7 @@ internal partial class Module1
             {
                 if(row < nrow && col >= 0 && array[row * ncol + col] == 0)
                 {
-                    int cha = chr;
-                    PlaceUtah(array, nrow, ncol, row, col, cha);
+                    PlaceUtah(array, nrow, ncol, row, col, chr);
                     chr ++;
                 }
                 row -= 2;
@@ -157,8 +152,7 @@ internal partial class Module1
             {
                 if(row >= 0 && col < ncol && array[row * ncol + col] == 0)
                 {
-                    int cha = chr;
-                    PlaceUtah(array, nrow, ncol, row, col, cha);
+                    PlaceUtah(array, nrow, ncol, row, col, chr);
                     chr ++;
                 }
                 row += 2;
@@ -698,23 +692,23 @@ internal partial class Module1
 	{
 		int res;
 		if (qr->SingleSample != 0) {
-			res = bjy(hBarcode, x, y);
+			res = GetPixel(hBarcode, x, y);
 		} else {
 			if (black != 0) {
-				if (bjy(hBarcode, x, y) != 0)
+				if (GetPixel(hBarcode, x, y) != 0)
 					res = 1;
 				else {
-					if (bjy(hBarcode, x + dx, y + dy) != 0 &&
-						(bjy(hBarcode, x + dy, y - dx) != 0 ||
-						 bjy(hBarcode, x - dy, y + dx) != 0 ||
-						 bjy(hBarcode, x + dy * 2, y - dx * 2) != 0 ||
-						 bjy(hBarcode, x - dy * 2, y + dx * 2) != 0))
+					if (GetPixel(hBarcode, x + dx, y + dy) != 0 &&
+						(GetPixel(hBarcode, x + dy, y - dx) != 0 ||
+						 GetPixel(hBarcode, x - dy, y + dx) != 0 ||
+						 GetPixel(hBarcode, x + dy * 2, y - dx * 2) != 0 ||
+						 GetPixel(hBarcode, x - dy * 2, y + dx * 2) != 0))
 						res = 1;
 					else
 						res = 0;
 				}
 			} else {
-				if (bjy(hBarcode, x, y) != 0 && bjy(hBarcode, x + dx, y + dy) != 0)
+				if (GetPixel(hBarcode, x, y) != 0 && GetPixel(hBarcode, x + dx, y + dy) != 0)
 					res = 1;
 				else
 					res = 0;
@@ -731,10 +725,10 @@ internal partial class Module1
 		int i = 0, s0;
 		tagST_BARCODE_STATE *pState = (tagST_BARCODE_STATE*)hBarcode;
 		int res;
-		s0 = bjy(hBarcode, x, y);
+		s0 = GetPixel(hBarcode, x, y);
 		do{
 			x += dx; y += dy; i++;
-		} while (x >= 0 && y >= 0 && x < pState->m_iWidth && y < pState->m_iHeight && bjy(hBarcode, x, y) == s0);
+		} while (x >= 0 && y >= 0 && x < pState->m_iWidth && y < pState->m_iHeight && GetPixel(hBarcode, x, y) == s0);
 		res = i;
 		return res;
 	}
@@ -742,14 +736,14 @@ internal partial class Module1
 	{
 		double m, cosi, tani;
 		int res;
-		double dx1dx2 = bnf(qr->x[0] - qr->x[3]);
-		double dy1dy2 = bnf(qr->y[0] - qr->y[3]);
+		double dx1dx2 = abs(qr->x[0] - qr->x[3]);
+		double dy1dy2 = abs(qr->y[0] - qr->y[3]);
 		double dist = dx1dx2 * dx1dx2 + dy1dy2 * dy1dy2;
 		dist = sqrt(dist);
 
 		// Whichever of x or y spans more between points 0 and 3 decides which runs give each
 		// axis's module size.
-		if (bnf(qr->x[0] - qr->x[3]) > bnf(qr->y[0] - qr->y[3])) {
+		if (abs(qr->x[0] - qr->x[3]) > abs(qr->y[0] - qr->y[3])) {
 			qr->XMmm = (float)((qr->tl[1] + qr->tl[2]) / 14.0);
 			qr->XTab = qr->XMmm;
 			qr->YMmm = (float)((qr->tl[0] + qr->tl[3]) / 14.0);

@@ -682,9 +682,9 @@ internal unsafe static void ScanBarcodeEdges(void* hBarcode, uint iPos, ushort* 
 {
 // Scans row downward into bottomLine and row+1 upward into topLine, sharing the same width and
 // count buffers.
-bgg(hBarcode, iPos, runs, row, target_width, tolerance, -1, nModules, width, count,
+ScanBarcodeEdge(hBarcode, iPos, runs, row, target_width, tolerance, -1, nModules, width, count,
 		max_run, bottomLine);
-bgg(hBarcode, iPos, runs, row + 1, target_width, tolerance, 1, nModules, width, count,
+ScanBarcodeEdge(hBarcode, iPos, runs, row + 1, target_width, tolerance, 1, nModules, width, count,
 		max_run, topLine);
 }
 
@@ -819,9 +819,9 @@ return (count);
 
 internal unsafe static int IsValidCornerAngle(void* hBarcode, tagDataMatrixBarcode* dmbar)
 {
-int d1egree;
-int d2egree;
-double d3egree;
+int side1;
+int side2;
+double cosine;
 int p12;
 int p23;
 int p34;
@@ -845,31 +845,31 @@ if ((p34) < (400))
 {
 return (0);
 }
-d1egree = (int)(sqrt((double)(p12)));
-d2egree = (int)(sqrt((double)(p23)));
-if (((d1egree) == (0)) || ((d2egree) == (0)))
+side1 = (int)(sqrt((double)(p12)));
+side2 = (int)(sqrt((double)(p23)));
+if (((side1) == (0)) || ((side2) == (0)))
 {
 return (0);
 }
 // Rejects the shape only when the two sides fit none of the ratios 1:1, 1:2, 1:3 or 1:4 within a
 // third of side one, so rectangular symbols pass.
-if (((bnf((d1egree) - (d2egree))) > (d1egree / 3)) &&
-			((bnf((2 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((bnf((3 * d2egree) - (d1egree))) > (d1egree / 3)) &&
-			((bnf((4 * d2egree) - (d1egree))) > (d1egree / 3)))
+if (((abs((side1) - (side2))) > (side1 / 3)) &&
+			((abs((2 * side2) - (side1))) > (side1 / 3)) &&
+			((abs((3 * side2) - (side1))) > (side1 / 3)) &&
+			((abs((4 * side2) - (side1))) > (side1 / 3)))
 {
 return (0);
 }
 // Law of cosines for the angle at corner 2. A value outside [-1,1] comes from inconsistent
 // corners, and only angles of about 45 to 135 degrees (0.78..2.36 rad) are kept.
-d3egree = (double)((p23) - (p34) + (p12)) /
-			(double)(2 * (d1egree) * (d2egree));
-if ((fabs((d3egree))) > (1.0))
+cosine = (double)((p23) - (p34) + (p12)) /
+			(double)(2 * (side1) * (side2));
+if ((fabs((cosine))) > (1.0))
 {
 return (0);
 }
 {
-double angle = acos((d3egree));
+double angle = acos((cosine));
 if ((angle) < (0.78))
 {
 return (0);
@@ -956,7 +956,7 @@ internal unsafe static void UnpackSixBitGroups(void* hBarcode, tagDataMatrixBarc
 *(c+3) = (int)((*(data+2)) & (0x3f));
 }
 
-internal static int ComputeRandomizedCodeword(int val, int pos)
+internal static int UnrandomizeCodeword(int val, int pos)
 {
 int ret;
 int mask;
@@ -1002,7 +1002,7 @@ ixs = (int)(4);
 iFound = (int)(0);
 for (k=((ixs-4));k<(ixs);k++)
 {
-if ((bhc(hBarcode, dmbar, iPos, (int)(iRow) - k)) != 0)
+if ((HasPatternAt(hBarcode, dmbar, iPos, (int)(iRow) - k)) != 0)
 {
 {
 iFound = (int)(1);
@@ -1014,7 +1014,7 @@ break;
 done = (int)(0);
 for (k=((ixs-4));k<(ixs);k++)
 {
-if ((bhc(hBarcode, dmbar, iPos, (int)(iRow) + k)) != 0)
+if ((HasPatternAt(hBarcode, dmbar, iPos, (int)(iRow) + k)) != 0)
 {
 {
 done = (int)(1);
