@@ -236,7 +236,7 @@ internal partial class Module1
     internal static unsafe int _st_upc_match_table(void* hBarcode, ushort* runs, uint iRow, uint index, float iModuleSize, uint length, int* upc_table, int table_size)
     {
         ushort i;
-        float tmp2, tmp;
+        float width, tolerance;
         ushort get_ch;
         int j;
 
@@ -245,11 +245,11 @@ internal partial class Module1
             get_ch = 1;
             for (j = 0; j < 4; j = (ushort)(j + 1))
             {
-                tmp2 = upc_table[i * 4 + j];
-                tmp2 = (float)((double)tmp2 * (double)iModuleSize);
-                tmp = (float)(iModuleSize * 0.4);
-                tmp = (float)(tmp + 0.5);
-                if (tmp2 != 0)
+                width = upc_table[i * 4 + j];
+                width = (float)((double)width * (double)iModuleSize);
+                tolerance = (float)(iModuleSize * 0.4);
+                tolerance = (float)(tolerance + 0.5);
+                if (width != 0)
                 {
                     if ((j + (int)index >= length))
                     {
@@ -257,7 +257,7 @@ internal partial class Module1
                         break;
                     }
 
-                    if ((IsClose(tmp2, (float)runs[j + (int)index], (float)tmp) == 0))
+                    if ((IsClose(width, (float)runs[j + (int)index], tolerance) == 0))
                     {
                         get_ch = 0;
                         break;
